@@ -1,0 +1,14 @@
+namespace RateWebServiceClient.RateServiceWebReference {
+    
+    
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://fedex.com/ws/rate/v14")]
+    [System.SerializableAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.5420")]
+    public enum SmartPostAncillaryEndorsementType {
+            ADDRESS_CORRECTION,
+            CARRIER_LEAVE_IF_NO_RESPONSE,
+            CHANGE_SERVICE,
+            FORWARDING_SERVICE,
+            RETURN_SERVICE,
+    }
+}

@@ -1,0 +1,14 @@
+namespace RateWebServiceClient.RateServiceWebReference {
+    using System.Xml.Serialization;
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://fedex.com/ws/rate/v14")]
+    [System.SerializableAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.5420")]
+    public enum SmartPostIndiciaType {
+        MEDIA_MAIL,
+        PARCEL_RETURN,
+        PARCEL_SELECT,
+        PRESORTED_BOUND_PRINTED_MATTER,
+        PRESORTED_STANDARD,
+    }
+}

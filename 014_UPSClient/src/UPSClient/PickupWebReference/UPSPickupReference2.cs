@@ -1,0 +1,11 @@
+using System.CodeDom.Compiler;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace UPSClient.PickupWebReference {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.7.2556.0")]
+    public delegate void ProcessPickupCreationCompletedEventHandler(object sender, ProcessPickupCreationCompletedEventArgs e);
+}
