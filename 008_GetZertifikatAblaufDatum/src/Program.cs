@@ -29,7 +29,7 @@ namespace GetZertifikatAblaufDatum
                     {
                         certPass = certPass.Remove(2, 2);
                     }
-                    cert.Import(certPath, certPass, X509KeyStorageFlags.PersistKeySet);
+                    cert = new X509Certificate2(certPath, certPass, X509KeyStorageFlags.PersistKeySet);
                     // The expiry string is formatted with the current culture, and Parse reads it
                     // back with that same culture.
                     var ablaufDatum = DateTime.Parse(cert.GetExpirationDateString());
