@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using AsalLib;
+using CyvavoLib;
 using Advantage.Data.Provider;
 using System.Web.Services.Protocols;
 using System.Net;
