@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using AsalLib;
+using CyvavoLib;
 using Advantage.Data.Provider;
 using FedexTrackService.Reference;
 using System.Xml;
@@ -743,12 +743,11 @@ namespace FedexTrackService
                                         oDbFedReturn.FieldputString("SERVICETYP", newDetail.Service.Type.ToString());
                                     }
 
-                                    // PackageCount must be numeric text. int.Parse throws on null
-                                    // or non-numeric input, and the exception reaches the
-                                    // constructor's catch, which ends the whole batch. Weights,
+                                    // PackageCount must be numeric text when present; a detail
+                                    // without it (a number that is not found) skips this block. Weights,
                                     // dimensions and packaging are written only when the count is
                                     // above zero.
-                                    if (int.Parse(newDetail.PackageCount) > 0)
+                                    if (newDetail.PackageCount != null && int.Parse(newDetail.PackageCount) > 0)
                                     {
                                         if (newDetail.PackageWeight != null)
                                         {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using AsalLib;
+using CyvavoLib;
 
 namespace FedexTrackService
 {
