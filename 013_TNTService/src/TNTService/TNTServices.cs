@@ -9,6 +9,7 @@ namespace TNTService
     using System.Windows.Forms;
     using System.Xml;
     using System.Xml.Xsl;
+    using CyvavoLib;
 
     /// <summary>
     /// Every run goes through the constructor. The settings are static fields that SetArgs fills
