@@ -1,4 +1,4 @@
-using AsalLib;
+using CyvavoLib;
 using Advantage.Data.Provider;
 using System;
 using System.Data.Common;
@@ -66,7 +66,7 @@ namespace FedexDocumentUploadService
                     // with a directory separator.
                     if (File.Exists(cPath + cUebergabeFile))
                     {
-                        oDb = new AsalLib.AdsDbServer(cUebergabeFile, ADSconnection);
+                        oDb = new CyvavoLib.AdsDbServer(cUebergabeFile, ADSconnection);
                         if (oDb.IsUsed)
                         {
                             oDb.GoTop();
@@ -234,7 +234,7 @@ namespace FedexDocumentUploadService
                     // A SOAP fault still writes to the return table. RETWERT receives the fault
                     // detail text rather than the full exception.
                     new ErrorHandler(e, cPath);
-                    oDb = new AsalLib.AdsDbServer(cReturnFile, ADSconnection);
+                    oDb = new CyvavoLib.AdsDbServer(cReturnFile, ADSconnection);
                     if (oDb.IsUsed == true)
                     {
                         oDb.Append();
@@ -247,7 +247,7 @@ namespace FedexDocumentUploadService
                     new ErrorHandler(e, cPath);
                     // Any other failure, including the "no documents" exception above, stores the
                     // complete exception text in RETWERT.
-                    oDb = new AsalLib.AdsDbServer(cReturnFile, ADSconnection);
+                    oDb = new CyvavoLib.AdsDbServer(cReturnFile, ADSconnection);
                     if (oDb.IsUsed == true)
                     {
                         oDb.Append();
@@ -374,7 +374,7 @@ namespace FedexDocumentUploadService
         /// Builds the request from the current record only. Up to ten document slots are read from
         /// the DOCNAME1..DOCNAME10 columns and their companion columns.
         /// </summary>
-        static UploadDocumentsRequest getDocumentRequest(AsalLib.AdsDbServer oDb, string docPath)
+        static UploadDocumentsRequest getDocumentRequest(CyvavoLib.AdsDbServer oDb, string docPath)
         {
             UploadDocumentsRequest request = new UploadDocumentsRequest();
             request.Version = new VersionId();
@@ -478,14 +478,14 @@ namespace FedexDocumentUploadService
         }
 
 
-        static WebAuthenticationDetail getWebAuthenticationDetail(AsalLib.AdsDbServer oDb)
+        static WebAuthenticationDetail getWebAuthenticationDetail(CyvavoLib.AdsDbServer oDb)
         {
             WebAuthenticationDetail wad = new WebAuthenticationDetail();
             wad.UserCredential = getUserCredential(oDb);
             return wad;
         }
 
-        static WebAuthenticationCredential getUserCredential(AsalLib.AdsDbServer oDb)
+        static WebAuthenticationCredential getUserCredential(CyvavoLib.AdsDbServer oDb)
         {
             WebAuthenticationCredential cres = new WebAuthenticationCredential();
             // Key and password come straight from the record. They appear in the request but not
@@ -495,7 +495,7 @@ namespace FedexDocumentUploadService
             return cres;
         }
 
-        static ClientDetail getClientDetail(AsalLib.AdsDbServer oDb)
+        static ClientDetail getClientDetail(CyvavoLib.AdsDbServer oDb)
         {
             ClientDetail cd = new ClientDetail();
             cd.AccountNumber = oDb.FieldGetStringTrim("A_ACCOUNT");
@@ -503,7 +503,7 @@ namespace FedexDocumentUploadService
             return cd;
         }
 
-        static TransactionDetail getTransactionDetail(AsalLib.AdsDbServer oDb)
+        static TransactionDetail getTransactionDetail(CyvavoLib.AdsDbServer oDb)
         {
             TransactionDetail td = new TransactionDetail();
             // The same transaction id is returned in the reply and stored in TRANSID.
