@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
 
-using AsalLib;
+using CyvavoLib;
 using Advantage.Data.Provider;
 
 namespace FedexRateService
@@ -713,6 +713,7 @@ namespace FedexRateService
                 Money oTotalInsuredValue = new Money();
                 oTotalInsuredValue.Currency = oDb.FieldGetStringTrim("INS_CURR");
                 oTotalInsuredValue.Amount = oDb.FieldGetDecimal("INS_AMOUNT");
+                oTotalInsuredValue.AmountSpecified = true;
                 oRequestedShipment.TotalInsuredValue = oTotalInsuredValue;
             }
 
@@ -1037,6 +1038,7 @@ namespace FedexRateService
             // and country come from it.
             PaymentType oDDPaymentType = PaymentType.SENDER;
             oDutiesPayment.PaymentType = oDDPaymentType;
+            oDutiesPayment.PaymentTypeSpecified = true;
             Party oDPResponsibleParty = new Party();
             if (!oDb.FieldGetStringTrim("DP_PAY_ACC").Equals(string.Empty))
             {
@@ -1322,6 +1324,7 @@ namespace FedexRateService
                 Money oInsuredValue = new Money();
                 oInsuredValue.Currency = oDb.FieldGetStringTrim("ISV_CURR");
                 oInsuredValue.Amount = oDb.FieldGetDecimal("ISV_AMOUNT");
+                oInsuredValue.AmountSpecified = true;
                 requestedPackageLineItem.InsuredValue = oInsuredValue;
             }
 
