@@ -1,0 +1,166 @@
+// Stand-in for the UPS pickup web service (Pickup v1.1: creation, rate, cancel, pending status), which cannot be
+// reached from here. A pickup gets a PRN derived from the request and is held until it is cancelled; charges are
+// computed from the pieces, the weight, the address and the service date.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Xml.Linq;
+
+namespace ServiceStandIn
+{
+    public class UpsPickup : StandInService
+    {
+        private static readonly XNamespace Pkup = "http://www.ups.com/XMLSchema/XOLTWS/Pickup/v1.1";
+        private static readonly XNamespace Common = "http://www.ups.com/XMLSchema/XOLTWS/Common/v1.0";
+        private static readonly XNamespace Err = "http://www.ups.com/XMLSchema/XOLTWS/Error/v1.1";
+
+        // PRN -> (account, pickup), in the order they were made
+        private readonly List<Tuple<string, string, XElement>> pickups = new List<Tuple<string, string, XElement>>();
+
+        public override string Path => "/ups/pickup";
+
+        public override void Handle(HttpListenerContext context)
+        {
+            var envelope = ReadXml(context);
+            var security = Find(envelope, "UPSSecurity");
+            var request = Find(envelope, "Body").Elements().First();
+            if (Text(security, "AccessLicenseNumber") == "")
+            {
+                Fault(context, "250003", "Invalid Access License number");
+                return;
+            }
+            if (Text(security, "Username") == "")
+            {
+                Fault(context, "250002", "Invalid Authentication Information");
+                return;
+            }
+            lock (pickups)
+            {
+                switch (request.Name.LocalName)
+                {
+                    case "PickupCreationRequest":
+                        Creation(context, request);
+                        break;
+                    case "PickupRateRequest":
+                        var sameDay = Text(request, "ServiceDateOption") == "01";
+                        SoapReply(context, Reply("PickupRateResponse", request, RateResult(Find(request, "PickupAddress"), 1, 0m, sameDay)));
+                        break;
+                    case "PickupCancelRequest":
+                        var prn = Text(request, "PRN");
+                        var pickup = pickups.FirstOrDefault(p => p.Item1 == prn);
+                        if (pickup == null)
+                        {
+                            Fault(context, "9510113", "The Pickup Request Number " + prn + " is not found");
+                            return;
+                        }
+                        pickups.Remove(pickup);
+                        SoapReply(context, Reply("PickupCancelResponse", request,
+                            new XElement(Pkup + "PickupType", "01"),
+                            new XElement(Pkup + "GWNStatus", new XElement(Pkup + "Code", "005"), new XElement(Pkup + "Description", "Cancelled"))));
+                        break;
+                    case "PickupPendingStatusRequest":
+                        var account = Text(request, "AccountNumber");
+                        SoapReply(context, Reply("PickupPendingStatusResponse", request,
+                            pickups.Where(p => p.Item2 == account).Select(p => p.Item3)));
+                        break;
+                    default:
+                        SoapFault(context, "Client", "Unknown request " + request.Name.LocalName);
+                        break;
+                }
+            }
+        }
+
+        private void Creation(HttpListenerContext context, XElement request)
+        {
+            var pieces = request.Elements().Where(e => e.Name.LocalName == "PickupPiece").Sum(p => Number(Text(p, "Quantity")));
+            var account = Text(Find(request, "Account"), "AccountNumber");
+            var date = Text(request, "PickupDate");
+            if (pieces <= 0 || date.Length != 8)
+            {
+                Fault(context, "9500531", pieces <= 0 ? "Missing or invalid pickup piece quantity" : "Missing or invalid pickup date");
+                return;
+            }
+            var address = Find(request, "PickupAddress");
+            var prn = "29" + (account + date + Text(request, "ReadyTime") + Text(address, "PostalCode") + pickups.Count)
+                .Aggregate(7L, (h, c) => (h * 31 + c) % 2176782336L).ToString("X9");
+            pickups.Add(Tuple.Create(prn, account, new XElement(Pkup + "PendingStatus",
+                new XElement(Pkup + "PickupType", "01"),
+                new XElement(Pkup + "ServiceDate", date),
+                new XElement(Pkup + "PRN", prn),
+                new XElement(Pkup + "GWNStatusCode", "002"),
+                new XElement(Pkup + "OnCallStatusCode", "001"),
+                new XElement(Pkup + "PickupStatusMessage", "Received at dispatch"),
+                new XElement(Pkup + "BillingCode", Text(request, "PaymentMethod")),
+                new XElement(Pkup + "ContactName", Text(address, "ContactName")),
+                new XElement(Pkup + "ReferenceNumber", Text(request, "ReferenceNumber")))));
+            var rated = Text(request, "RatePickupIndicator") == "Y";
+            SoapReply(context, Reply("PickupCreationResponse", request,
+                new XElement(Pkup + "PRN", prn),
+                rated ? new XElement(Pkup + "RateStatus", new XElement(Pkup + "Code", "01"), new XElement(Pkup + "Description", "Rated successfully")) : null,
+                rated ? RateResult(address, pieces, Number(Text(Find(request, "TotalWeight"), "Weight")), false) : null));
+        }
+
+        // Base charge per piece and weight, a same-day and a residential surcharge, and the country's tax.
+        private static XElement RateResult(XElement address, decimal pieces, decimal weight, bool sameDay)
+        {
+            var country = Text(address, "CountryCode").ToUpperInvariant();
+            var charges = new List<Tuple<string, string, decimal>> { Tuple.Create("B", "BASE CHARGE", 4.50m + 0.60m * pieces + 0.10m * weight) };
+            if (sameDay)
+            {
+                charges.Add(Tuple.Create("S", "SAME DAY SURCHARGE", 3.00m));
+            }
+            if (Text(address, "ResidentialIndicator") == "Y")
+            {
+                charges.Add(Tuple.Create("R", "RESIDENTIAL SURCHARGE", 2.10m));
+            }
+            var taxRate = country == "DE" ? 0.19m : country == "AT" ? 0.20m : country == "CH" ? 0.081m : 0m;
+            var result = new XElement(Pkup + "RateResult",
+                new XElement(Pkup + "RateType", "FD"),
+                new XElement(Pkup + "CurrencyCode", country == "CH" ? "CHF" : country == "US" ? "USD" : "EUR"));
+            foreach (var charge in charges)
+            {
+                result.Add(new XElement(Pkup + "ChargeDetail",
+                    new XElement(Pkup + "ChargeCode", charge.Item1),
+                    new XElement(Pkup + "ChargeDescription", charge.Item2),
+                    new XElement(Pkup + "ChargeAmount", Amount(charge.Item3)),
+                    new XElement(Pkup + "TaxAmount", Amount(charge.Item3 * taxRate))));
+            }
+            var total = charges.Sum(c => c.Item3);
+            result.Add(new XElement(Pkup + "TotalTax", Amount(total * taxRate)), new XElement(Pkup + "GrandTotalOfAllCharge", Amount(total * (1 + taxRate))));
+            return result;
+        }
+
+        private static XElement Reply(string name, XElement request, params object[] content)
+        {
+            var context = Text(Find(request, "TransactionReference"), "CustomerContext");
+            return new XElement(Pkup + name, new XAttribute(XNamespace.Xmlns + "pkup", Pkup), new XAttribute(XNamespace.Xmlns + "common", Common),
+                new XElement(Common + "Response",
+                    new XElement(Common + "ResponseStatus", new XElement(Common + "Code", "1"), new XElement(Common + "Description", "Success")),
+                    context == "" ? null : new XElement(Common + "TransactionReference", new XElement(Common + "CustomerContext", context))),
+                content);
+        }
+
+        // The service's error reply: a fault whose detail holds the error code and its description.
+        private static void Fault(HttpListenerContext context, string code, string description)
+        {
+            SoapFault(context, "Client", "An exception has been raised as a result of client data.",
+                new XElement(Err + "Errors", new XAttribute(XNamespace.Xmlns + "err", Err),
+                    new XElement(Err + "ErrorDetail",
+                        new XElement(Err + "Severity", "Hard"),
+                        new XElement(Err + "PrimaryErrorCode", new XElement(Err + "Code", code), new XElement(Err + "Description", description)))));
+        }
+
+        private static decimal Number(string text)
+        {
+            decimal value;
+            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0m;
+        }
+
+        private static string Amount(decimal value)
+        {
+            return Math.Round(value, 2).ToString("0.00", CultureInfo.InvariantCulture);
+        }
+    }
+}
