@@ -206,7 +206,7 @@ namespace UpsService.Ship
 
                 // Ultimate Consignee   
                 eIF.Contacts.UltimateConsignee = new UltimateConsigneeType();
-                eIF.Contacts.UltimateConsignee.CompanyName = dbImport.FieldGetStringTrim("SMPFIUCTFO");
+                eIF.Contacts.UltimateConsignee.CompanyName = dbImport.FieldGetStringTrim("SMPFIUCTFC");
                 AddressType eUltimateConsigneeAdr = new AddressType();
                 string[] addlnUC = new string[] { dbImport.FieldGetStringTrim("SMPFIUCTFL") };
                 eUltimateConsigneeAdr.AddressLine = addlnUC;
@@ -219,7 +219,7 @@ namespace UpsService.Ship
 
                 // Intermediate Consignee
                 eIF.Contacts.IntermediateConsignee = new IntermediateConsigneeType();
-                eIF.Contacts.IntermediateConsignee.CompanyName = dbImport.FieldGetStringTrim("SMPFIICTFO");
+                eIF.Contacts.IntermediateConsignee.CompanyName = dbImport.FieldGetStringTrim("SMPFIICTFC");
                 AddressType eIntermediateConsigneeAdr = new AddressType();
                 string[] addlnIC = new string[] { dbImport.FieldGetStringTrim("SMPFIICTFL") };
                 eIntermediateConsigneeAdr.AddressLine = addlnIC;
@@ -259,6 +259,7 @@ namespace UpsService.Ship
                 PhoneType eSPhone = new PhoneType();
                 eSPhone.Number = dbImport.FieldGetStringTrim("SMPFISCTFU");
                 eSPhone.Extension = dbImport.FieldGetStringTrim("SMPFISCTFE");
+                eIF.Contacts.SoldTo.Phone = eSPhone;
                 eIF.Contacts.SoldTo.Option = dbImport.FieldGetStringTrim("SMPFISCTFN");
                 AddressType eSoltToAdr = new AddressType();
                 string[] addlnST = new string[] { dbImport.FieldGetStringTrim("SMPFISCTFL") };
@@ -1571,19 +1572,18 @@ namespace UpsService.Ship
                     {
                         if (serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].Code != null)
                         {
-                            // Negotiated surcharges use the same RESRSC columns as the published
-                            // surcharges, so when both are present these values overwrite those.
-                            dbExport.FieldputString("RESRSCSCCO", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].Code);
+                            // Negotiated surcharges go into the RESRNC columns, like the accessorials.
+                            dbExport.FieldputString("RESRNCSCCO", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].Code);
                         }
                         if (serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].Description != null)
                         {
-                            dbExport.FieldputString("RESRSCSCDE", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].Description);
+                            dbExport.FieldputString("RESRNCSCDE", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].Description);
                         }
-                        dbExport.FieldputString("RESRSCSCCC", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].CurrencyCode);
-                        dbExport.FieldputString("RESRSCSCMV", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].MonetaryValue);
+                        dbExport.FieldputString("RESRNCSCCC", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].CurrencyCode);
+                        dbExport.FieldputString("RESRNCSCMV", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].MonetaryValue);
                         if (serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].SubType != null)
                         {
-                            dbExport.FieldputString("RESRSCSCST", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].SubType);
+                            dbExport.FieldputString("RESRNCSCST", serviceResponse.ShipmentResults.NegotiatedRateCharges.SurCharges[0].SubType);
                         }
                     }
                     // TRCC
@@ -1622,10 +1622,9 @@ namespace UpsService.Ship
                     // DISCOUNT
                     if (serviceResponse.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge != null)
                     {
-                        // The net charge writes the same columns as the discount amount, so the
-                        // net charge overwrites the discount when both are present.
-                        dbExport.FieldputString("RESRFDTDCC", serviceResponse.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.CurrencyCode);
-                        dbExport.FieldputString("RESRFDTDCM", serviceResponse.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.MonetaryValue);
+                        // The net charge has columns of its own, beside the discount amount.
+                        dbExport.FieldputString("RESRFDTNCC", serviceResponse.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.CurrencyCode);
+                        dbExport.FieldputString("RESRFDTNCM", serviceResponse.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.MonetaryValue);
                     }
                 }
                 // BW
@@ -1738,15 +1737,15 @@ namespace UpsService.Ship
                         if (packType.ShippingReceipt != null)
                         {
                             // Format Code
-                            dbExportAlert.FieldputString("RESRPRRIC", packType.ShippingReceipt.ImageFormat.Code);
+                            dbExportPackage.FieldputString("RESRPRRIC", packType.ShippingReceipt.ImageFormat.Code);
                             // Format description
                             if (packType.ShippingReceipt.ImageFormat.Description != null)
                             {
-                                dbExportAlert.FieldputString("RESRPRRID", packType.ShippingReceipt.ImageFormat.Description);
+                                dbExportPackage.FieldputString("RESRPRRID", packType.ShippingReceipt.ImageFormat.Description);
                             }
                             // FIle Name&Way
                             string eDateiNamePRG = packType.TrackingNumber + "S" + i.ToString() + "SR." + "html";
-                            dbExportAlert.FieldputString("RESRPRRIG", eDateiNamePRG);
+                            dbExportPackage.FieldputString("RESRPRRIG", eDateiNamePRG);
                             // Save to File
                             byte[] eBytesPRI = System.Convert.FromBase64String(packType.ShippingReceipt.GraphicImage);
                             FileStream fsPRI = File.Create(uebergabePfad + eDateiNamePRG, eBytesPRI.Length);
@@ -1759,30 +1758,30 @@ namespace UpsService.Ship
                         {
                             // Form Code
                             // Format Description
-                            dbExportAlert.FieldputString("RESRPRFOC", packType.Form.Code);
-                            dbExportAlert.FieldputString("RESRPRFOD", packType.Form.Description);
+                            dbExportPackage.FieldputString("RESRPRFOC", packType.Form.Code);
+                            dbExportPackage.FieldputString("RESRPRFOD", packType.Form.Description);
 
                             // Format Code
                             // Format Description
                             if (packType.Form.Image != null && packType.Form.Image.ImageFormat != null)
                             {
-                                dbExportAlert.FieldputString("RESRPRFIC", packType.Form.Image.ImageFormat.Code);
+                                dbExportPackage.FieldputString("RESRPRFIC", packType.Form.Image.ImageFormat.Code);
                                 if (packType.Form.Image.ImageFormat.Description != null)
                                 {
-                                    dbExportAlert.FieldputString("RESRPRFID", packType.Form.Image.ImageFormat.Description);
+                                    dbExportPackage.FieldputString("RESRPRFID", packType.Form.Image.ImageFormat.Description);
                                 }
                             }
                             // FIle Name&Way Images
                             // Format Code
-                            dbExportAlert.FieldputString("RESRPRFIC", packType.Form.Code);
+                            dbExportPackage.FieldputString("RESRPRFIC", packType.Form.Code);
                             if (packType.Form.Image != null)
                             {
-                                dbExportAlert.FieldputString("RESRPRFIC", packType.Form.Image.ImageFormat.Code);
+                                dbExportPackage.FieldputString("RESRPRFIC", packType.Form.Image.ImageFormat.Code);
                             }
                             // The extension here is the form code, not the image format, for
                             // example ABCP1FO. followed by the form code.
                             string eDateiNamePRFG = packType.TrackingNumber + "P" + i.ToString() + "FO." + packType.Form.Code;
-                            dbExportAlert.FieldputString("RESRPRFIG", eDateiNamePRFG);
+                            dbExportPackage.FieldputString("RESRPRFIG", eDateiNamePRFG);
                             // Save to File
                             byte[] eBytesPRFI = System.Convert.FromBase64String(packType.Form.Image.GraphicImage);
                             FileStream fsPRFI = File.Create(uebergabePfad + eDateiNamePRFG, eBytesPRFI.Length);
@@ -1790,12 +1789,12 @@ namespace UpsService.Ship
                             fsPRFI.Close();
                             if (packType.Form.FormGroupId != null)
                             {
-                                dbExportAlert.FieldputString("RESRPRFFG", packType.Form.FormGroupId);
+                                dbExportPackage.FieldputString("RESRPRFFG", packType.Form.FormGroupId);
                             }
                             // Form group IdName
                             if (packType.Form.FormGroupIdName != null)
                             {
-                                dbExportAlert.FieldputString("RESRPRFFN", packType.Form.FormGroupIdName);
+                                dbExportPackage.FieldputString("RESRPRFFN", packType.Form.FormGroupIdName);
                             }                           
                         }
                     }
