@@ -86,6 +86,7 @@ namespace UpsService.Rate
 
             if (!Inob.FieldGetStringTrim("CCCO").Equals(string.Empty))
             {
+                Request.CustomerClassification = new RateWebService.CodeDescriptionType();
                 Request.CustomerClassification.Code = Inob.FieldGetStringTrim("CCCO");
                 Request.CustomerClassification.Description = Inob.FieldGetStringTrim("CCDE");
             }
@@ -423,7 +424,7 @@ namespace UpsService.Rate
                         PSO.UPSPremiumCareIndicator = InobPackage.FieldGetStringTrim("SPAPOPCI");
                     }
 
-                    if (!InobPackage.FieldGetStringTrim("SPAPOPCI").Equals(string.Empty))
+                    if (!InobPackage.FieldGetStringTrim("SPAPODWW").Equals(string.Empty))
                     {
                         PSOVerwendet = true;
                         RateWebService.DryIceType SPD = new RateWebService.DryIceType();

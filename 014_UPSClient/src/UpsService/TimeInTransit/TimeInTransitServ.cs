@@ -251,8 +251,7 @@ namespace UpsService.TimeInTransit
                         }
                         if (service1.Disclaimer != null)
                         {
-                            // The DI column receives the service code, not the disclaimer text.
-                            expTtin.FieldputString("RETRSS" + Convert.ToString(j) + "DI", service1.Service.Code);
+                            expTtin.FieldputString("RETRSS" + Convert.ToString(j) + "DI", service1.Disclaimer);
                         }
                         expTtin.FieldputString("RETRSS" + Convert.ToString(j) + "ARD", service1.EstimatedArrival.Arrival.Date);
                         expTtin.FieldputString("RETRSS" + Convert.ToString(j) + "ART", service1.EstimatedArrival.Arrival.Time);
