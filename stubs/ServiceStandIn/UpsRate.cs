@@ -167,11 +167,12 @@ namespace ServiceStandIn
 
         // The UPS services' common parts (also used by the time in transit stand-in).
 
-        /// <summary>Answers the service's error reply when the UPSSecurity header lacks the licence or the user.</summary>
+        /// <summary>Answers the service's error reply when the UPSSecurity header lacks the user or a licence of 16 letters and digits.</summary>
         internal static bool Refused(HttpListenerContext context, XDocument envelope)
         {
             var security = Find(envelope, "UPSSecurity");
-            if (Text(security, "AccessLicenseNumber") == "")
+            var licence = Text(security, "AccessLicenseNumber");
+            if (licence.Length != 16 || !licence.All(char.IsLetterOrDigit))
             {
                 Fault(context, "250003", "Invalid Access License number");
                 return true;
