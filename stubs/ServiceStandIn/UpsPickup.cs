@@ -14,7 +14,6 @@ namespace ServiceStandIn
     {
         private static readonly XNamespace Pkup = "http://www.ups.com/XMLSchema/XOLTWS/Pickup/v1.1";
         private static readonly XNamespace Common = "http://www.ups.com/XMLSchema/XOLTWS/Common/v1.0";
-        private static readonly XNamespace Err = "http://www.ups.com/XMLSchema/XOLTWS/Error/v1.1";
 
         // PRN -> (account, pickup), in the order they were made
         private readonly List<Tuple<string, string, XElement>> pickups = new List<Tuple<string, string, XElement>>();
@@ -24,16 +23,9 @@ namespace ServiceStandIn
         public override void Handle(HttpListenerContext context)
         {
             var envelope = ReadXml(context);
-            var security = Find(envelope, "UPSSecurity");
             var request = Find(envelope, "Body").Elements().First();
-            if (Text(security, "AccessLicenseNumber") == "")
+            if (!UpsShip.LoggedOn(context, envelope))
             {
-                Fault(context, "250003", "Invalid Access License number");
-                return;
-            }
-            if (Text(security, "Username") == "")
-            {
-                Fault(context, "250002", "Invalid Authentication Information");
                 return;
             }
             lock (pickups)
@@ -52,7 +44,7 @@ namespace ServiceStandIn
                         var pickup = pickups.FirstOrDefault(p => p.Item1 == prn);
                         if (pickup == null)
                         {
-                            Fault(context, "9510113", "The Pickup Request Number " + prn + " is not found");
+                            UpsShip.Fault(context, "Hard", "9510113", "The Pickup Request Number " + prn + " is not found");
                             return;
                         }
                         pickups.Remove(pickup);
@@ -79,7 +71,7 @@ namespace ServiceStandIn
             var date = Text(request, "PickupDate");
             if (pieces <= 0 || date.Length != 8)
             {
-                Fault(context, "9500531", pieces <= 0 ? "Missing or invalid pickup piece quantity" : "Missing or invalid pickup date");
+                UpsShip.Fault(context, "Hard", "9500531", pieces <= 0 ? "Missing or invalid pickup piece quantity" : "Missing or invalid pickup date");
                 return;
             }
             var address = Find(request, "PickupAddress");
@@ -142,15 +134,6 @@ namespace ServiceStandIn
                 content);
         }
 
-        // The service's error reply: a fault whose detail holds the error code and its description.
-        private static void Fault(HttpListenerContext context, string code, string description)
-        {
-            SoapFault(context, "Client", "An exception has been raised as a result of client data.",
-                new XElement(Err + "Errors", new XAttribute(XNamespace.Xmlns + "err", Err),
-                    new XElement(Err + "ErrorDetail",
-                        new XElement(Err + "Severity", "Hard"),
-                        new XElement(Err + "PrimaryErrorCode", new XElement(Err + "Code", code), new XElement(Err + "Description", description)))));
-        }
 
         private static decimal Number(string text)
         {

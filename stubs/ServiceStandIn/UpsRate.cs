@@ -15,7 +15,6 @@ namespace ServiceStandIn
     {
         private static readonly XNamespace Rate = "http://www.ups.com/XMLSchema/XOLTWS/Rate/v1.1";
         internal static readonly XNamespace Common = "http://www.ups.com/XMLSchema/XOLTWS/Common/v1.0";
-        private static readonly XNamespace Err = "http://www.ups.com/XMLSchema/XOLTWS/Error/v1.1";
 
         // service code -> name, base charge, charge per kg, guaranteed days (0 = none) and time
         private static readonly Dictionary<string, Tuple<string, decimal, decimal, int, string>> Services = new Dictionary<string, Tuple<string, decimal, decimal, int, string>>
@@ -33,7 +32,7 @@ namespace ServiceStandIn
         {
             var envelope = ReadXml(context);
             var request = Find(envelope, "Body").Elements().First();
-            if (Refused(context, envelope))
+            if (!UpsShip.LoggedOn(context, envelope))
             {
                 return;
             }
@@ -42,17 +41,17 @@ namespace ServiceStandIn
             var packages = shipment.Elements().Where(e => e.Name.LocalName == "Package").ToList();
             if (!Services.ContainsKey(code))
             {
-                Fault(context, "111210", "The requested service is unavailable between the selected locations.");
+                UpsShip.Fault(context, "Hard", "111210", "The requested service is unavailable between the selected locations.");
                 return;
             }
             if (packages.Count == 0 || packages.Any(p => Number(Text(Child(p, "PackageWeight"), "Weight")) <= 0))
             {
-                Fault(context, "111057", "Missing or invalid package weight.");
+                UpsShip.Fault(context, "Hard", "111057", "Missing or invalid package weight.");
                 return;
             }
             if (packages.Any(p => Find(p, "DryIce") != null && (Number(Text(Find(p, "DryIceWeight"), "Weight")) <= 0 || Text(Find(p, "DryIce"), "RegulationSet") == "")))
             {
-                Fault(context, "111640", "Dry ice weight and regulation set are required for dry ice.");
+                UpsShip.Fault(context, "Hard", "111640", "Dry ice weight and regulation set are required for dry ice.");
                 return;
             }
             var tariff = Services[code];
@@ -167,24 +166,6 @@ namespace ServiceStandIn
 
         // The UPS services' common parts (also used by the time in transit stand-in).
 
-        /// <summary>Answers the service's error reply when the UPSSecurity header lacks the user or a licence of 16 letters and digits.</summary>
-        internal static bool Refused(HttpListenerContext context, XDocument envelope)
-        {
-            var security = Find(envelope, "UPSSecurity");
-            var licence = Text(security, "AccessLicenseNumber");
-            if (licence.Length != 16 || !licence.All(char.IsLetterOrDigit))
-            {
-                Fault(context, "250003", "Invalid Access License number");
-                return true;
-            }
-            if (Text(security, "Username") == "" || Text(security, "Password") == "")
-            {
-                Fault(context, "250002", "Invalid Authentication Information");
-                return true;
-            }
-            return false;
-        }
-
         internal static XElement Reply(XNamespace ns, string prefix, string name, XElement request, params object[] content)
         {
             var customerContext = Text(Find(request, "TransactionReference"), "CustomerContext");
@@ -195,15 +176,6 @@ namespace ServiceStandIn
                 content);
         }
 
-        // The service's error reply: a fault whose detail holds the error code and its description.
-        internal static void Fault(HttpListenerContext context, string code, string description)
-        {
-            SoapFault(context, "Client", "An exception has been raised as a result of client data.",
-                new XElement(Err + "Errors", new XAttribute(XNamespace.Xmlns + "err", Err),
-                    new XElement(Err + "ErrorDetail",
-                        new XElement(Err + "Severity", "Hard"),
-                        new XElement(Err + "PrimaryErrorCode", new XElement(Err + "Code", code), new XElement(Err + "Description", description)))));
-        }
 
         internal static decimal Number(string text)
         {

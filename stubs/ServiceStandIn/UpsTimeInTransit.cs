@@ -49,7 +49,7 @@ namespace ServiceStandIn
         {
             var envelope = ReadXml(context);
             var request = Find(envelope, "Body").Elements().First();
-            if (UpsRate.Refused(context, envelope))
+            if (!UpsShip.LoggedOn(context, envelope))
             {
                 return;
             }
@@ -58,12 +58,12 @@ namespace ServiceStandIn
             DateTime pickup;
             if (from.Count == 0 || to.Count == 0)
             {
-                UpsRate.Fault(context, "270011", "Missing or invalid postal code.");
+                UpsShip.Fault(context, "Hard", "270011", "Missing or invalid postal code.");
                 return;
             }
             if (!DateTime.TryParseExact(Text(Find(request, "Pickup"), "Date"), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out pickup))
             {
-                UpsRate.Fault(context, "270024", "Missing or invalid pickup date.");
+                UpsShip.Fault(context, "Hard", "270024", "Missing or invalid pickup date.");
                 return;
             }
             if (from.Count > 1 || to.Count > 1)
@@ -81,7 +81,7 @@ namespace ServiceStandIn
             var invoice = Find(request, "InvoiceLineTotal");
             if (zone > 0 && (weight == null || invoice == null))
             {
-                UpsRate.Fault(context, "270033", "Shipment weight and invoice line total are required for international shipments.");
+                UpsShip.Fault(context, "Hard", "270033", "Shipment weight and invoice line total are required for international shipments.");
                 return;
             }
             var pickupTime = Text(Find(request, "Pickup"), "Time");

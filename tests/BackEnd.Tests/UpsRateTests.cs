@@ -62,10 +62,10 @@ namespace BackEnd.Tests
         [Fact]
         public void RateServiceSchreibtFehlerZeile()
         {
-            var ordner = Rate(Sendung, "1234");
+            var ordner = Rate(Sendung.Select(f => f == "SSECO=65" ? "SSECO=99" : f).ToArray(), Lizenz);
 
             var zeile = Assert.Single(Dbf.Read(ordner + "rateret.dbf"));
-            Assert.Equal("Hard250003Invalid Access License number", zeile["ERRMESS"]);
+            Assert.Equal("Hard111210The requested service is unavailable between the selected locations.", zeile["ERRMESS"]);
             Assert.Equal("", zeile["RERSC"]);
             Assert.Empty(Dbf.Read(ordner + "ratepakret.dbf"));
             Assert.True(File.Exists(ordner + "ErrorHandler.log"));
