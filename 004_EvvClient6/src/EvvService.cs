@@ -369,7 +369,7 @@ namespace EvvClient6
             // The two characters at index 2 are removed before import, so "ab12cd" becomes "abcd".
             // A password shorter than 4 characters throws here.
             pw = pw.Remove(2, 2);
-            x509Certificate2.Import(zertifikatspfad, pw, X509KeyStorageFlags.DefaultKeySet);
+            x509Certificate2 = new X509Certificate2(zertifikatspfad, pw, X509KeyStorageFlags.DefaultKeySet);
 
             // The expiry string is in local time and is compared with local time.
             DateTime dtc = DateTime.Parse(x509Certificate2.GetExpirationDateString());

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using CyvavoLib;
 
 namespace EvvClient6
 {
