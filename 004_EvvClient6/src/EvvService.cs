@@ -326,6 +326,7 @@ namespace EvvClient6
                 Stream stream = webResponse.GetResponseStream();
                 StreamReader reader = new StreamReader(stream);
                 result = reader.ReadToEnd();
+                webResponse.Close();
             }
             catch (WebException ex)
             {
