@@ -37,7 +37,7 @@ namespace ServiceStandIn
         };
 
         private static readonly Lazy<X509Certificate2> signer = new Lazy<X509Certificate2>(() => new X509Certificate2(
-            System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EdecReceipt).Assembly.Location), "files", "edec", "signer.pfx"), "edec", X509KeyStorageFlags.Exportable));
+            System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "files", "edec", "signer.pfx"), "edec", X509KeyStorageFlags.Exportable));
 
         public override string Path => "/edec/receipt";
 
