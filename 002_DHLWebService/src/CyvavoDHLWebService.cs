@@ -1114,9 +1114,9 @@ namespace DHLWebService
                 // comes after the six SISESERVT slots, so it always sits last in SpecialServices.
                 if (paperlessTradeEnabled)
                 {
-                    Service service = new Service();
-                    service.ServiceType = "WY";
-                    srvcs.Add(service);
+                    Service wyService = new Service();
+                    wyService.ServiceType = "WY";
+                    srvcs.Add(wyService);
                 }
 
                 if (srvcs.Count > 0)
@@ -1167,10 +1167,10 @@ namespace DHLWebService
                 {
                     ShipmentReferences shipmentReferences = new ShipmentReferences();
                     ShipmentReferenceType[] srt = new ShipmentReferenceType[1];
-                    ShipmentReferenceType sr = new ShipmentReferenceType();
-                    sr.ShipmentReference = oDbImport.FieldGetStringTrim("SRREF");
-                    sr.ShipmentReferenceType1 = oDbImport.FieldGetStringTrim("SRREFTYP");
-                    srt[0] = sr;
+                    ShipmentReferenceType shRef = new ShipmentReferenceType();
+                    shRef.ShipmentReference = oDbImport.FieldGetStringTrim("SRREF");
+                    shRef.ShipmentReferenceType1 = oDbImport.FieldGetStringTrim("SRREFTYP");
+                    srt[0] = shRef;
                     shipmentReferences.ShipmentReference = srt;
                     shipInfo.ShipmentReferences = shipmentReferences;
                 }
