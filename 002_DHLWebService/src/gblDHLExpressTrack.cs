@@ -1,4 +1,5 @@
 using System;
+using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using Microsoft.Web.Services3;
@@ -8,6 +9,7 @@ namespace DHLWebService
     /// <summary>
     /// Client of the tracking service: status and events of one or more AWB numbers.
     /// </summary>
+    [WebServiceBinding(Name = "gblDHLExpressTrackBinding", Namespace = Ns)]
     public class gblDHLExpressTrack : WebServicesClientProtocol
     {
         private const string Ns = "http://scxgxtt.phx-dc.dhl.com/glDHLExpressTrack/providerServices/TrackingShipment";

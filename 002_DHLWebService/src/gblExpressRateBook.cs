@@ -1,4 +1,5 @@
 using System;
+using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using Microsoft.Web.Services3;
@@ -8,6 +9,7 @@ namespace DHLWebService
     /// <summary>
     /// Client of the rate book service: rates, creates shipments and cancels booked pickups.
     /// </summary>
+    [WebServiceBinding(Name = "gblExpressRateBookBinding", Namespace = Ns + "providerServices/ShipmentHandlingServices")]
     public class gblExpressRateBook : WebServicesClientProtocol
     {
         private const string Ns = "http://scxgxtt.phx-dc.dhl.com/euExpressRateBook/";

@@ -1,4 +1,5 @@
 using System;
+using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml.Serialization;
 using Microsoft.Web.Services3;
@@ -8,6 +9,7 @@ namespace DHLWebService
     /// <summary>
     /// Client of the ePOD service: fetches the proof-of-delivery documents of shipments.
     /// </summary>
+    [WebServiceBinding(Name = "glDHLExpressePODBinding", Namespace = Ns)]
     public class glDHLExpressePOD : WebServicesClientProtocol
     {
         private const string Ns = "http://scxgxtt.phx-dc.dhl.com/glDHLExpressePOD/providerServices/ShipmentDocumentRetrieve";
