@@ -128,12 +128,10 @@ namespace Microsoft.Web.Services3.Security.Tokens
         {
             Username = username;
             Password = password;
-            PasswordOption = passwordOption;
         }
 
         public string Username { get; }
         public string Password { get; }
-        public PasswordOption PasswordOption { get; }
 
         /// <summary>wsse:UsernameToken with the password as plain text, a fresh nonce and the creation time.</summary>
         public override void WriteXml(XmlWriter w)
