@@ -91,38 +91,6 @@ namespace ServiceStandIn
             return steps.Select(s => new[] { start.AddHours(int.Parse(s[0])).ToString("s", Inv) }.Concat(s.Skip(1)).ToArray()).ToList();
         }
 
-        /// <summary>A PDF (Helvetica, A4) with one page per list of lines.</summary>
-        protected static byte[] Pdf(IEnumerable<IEnumerable<string>> pages)
-        {
-            var objects = new List<string> { null, null, "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>" };
-            var kids = new List<string>();
-            foreach (var page in pages)
-            {
-                var text = new StringBuilder("BT /F1 11 Tf 50 800 Td 15 TL");
-                foreach (var line in page)
-                {
-                    text.Append(" (" + line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") '");
-                }
-                text.Append(" ET");
-                objects.Add("<< /Length " + text.Length + " >>\nstream\n" + text + "\nendstream");
-                objects.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 3 0 R >> >> /Contents " + objects.Count + " 0 R >>");
-                kids.Add(objects.Count + " 0 R");
-            }
-            objects[0] = "<< /Type /Catalog /Pages 2 0 R >>";
-            objects[1] = "<< /Type /Pages /Kids [" + string.Join(" ", kids) + "] /Count " + kids.Count + " >>";
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var offsets = new List<int>();
-            for (var i = 0; i < objects.Count; i++)
-            {
-                offsets.Add(pdf.Length);
-                pdf.Append(i + 1 + " 0 obj\n" + objects[i] + "\nendobj\n");
-            }
-            var xref = pdf.Length;
-            pdf.Append("xref\n0 " + (objects.Count + 1) + "\n0000000000 65535 f \n");
-            offsets.ForEach(o => pdf.Append(o.ToString("D10") + " 00000 n \n"));
-            pdf.Append("trailer\n<< /Size " + (objects.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
-            return Encoding.GetEncoding(28591).GetBytes(pdf.ToString());
-        }
     }
 
     /// <summary>Proof of delivery: one PDF per waybill sent; an unknown waybill gets the error message code.</summary>

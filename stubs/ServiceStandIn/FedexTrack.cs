@@ -171,7 +171,7 @@ namespace ServiceStandIn
                 alleScans ? ereignisse : ereignisse.Take(1));
         }
 
-        /// <summary>A one-page PDF: the delivery facts as text and the recipient's signature drawn from the name.</summary>
+        /// <summary>A one-page PDF with the delivery facts and the name of the recipient who signed.</summary>
         private static byte[] Zustellnachweis(Sendung s)
         {
             var zeilen = new[]
@@ -184,40 +184,7 @@ namespace ServiceStandIn
                 "Pieces: " + s.Packstuecke + "   Weight: " + (s.Gewicht * s.Packstuecke).ToString(CultureInfo.InvariantCulture) + " KG",
                 "Signed for by: " + s.Unterschrift
             };
-            var inhalt = new StringBuilder("BT /F1 12 Tf 72 760 Td 16 TL\n");
-            foreach (var zeile in zeilen)
-            {
-                inhalt.Append("(" + zeile.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") Tj T*\n");
-            }
-            inhalt.Append("ET\n1 w 72 600 m\n");
-            for (var i = 0; i < s.Unterschrift.Length; i++)
-            {
-                inhalt.Append((80 + i * 12) + " " + (590 + s.Unterschrift[i] % 23) + " l\n");
-            }
-            inhalt.Append("S\n");
-            var objekte = new[]
-            {
-                "<< /Type /Catalog /Pages 2 0 R >>",
-                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
-                "<< /Length " + inhalt.Length + " >>\nstream\n" + inhalt + "endstream"
-            };
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var positionen = new List<int>();
-            for (var i = 0; i < objekte.Length; i++)
-            {
-                positionen.Add(pdf.Length);
-                pdf.Append((i + 1) + " 0 obj\n" + objekte[i] + "\nendobj\n");
-            }
-            var xref = pdf.Length;
-            pdf.Append("xref\n0 " + (objekte.Length + 1) + "\n0000000000 65535 f \n");
-            foreach (var position in positionen)
-            {
-                pdf.Append(position.ToString("D10") + " 00000 n \n");
-            }
-            pdf.Append("trailer\n<< /Size " + (objekte.Length + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
-            return Encoding.ASCII.GetBytes(pdf.ToString());
+            return Pdf(new[] { zeilen });
         }
     }
 }

@@ -144,28 +144,7 @@ namespace ServiceStandIn
                 return;
             }
             var zugestellt = beginn.AddHours(60);
-            var text = "BT /F1 16 Tf 60 780 Td (Zustellnachweis) Tj 0 -30 Td /F1 12 Tf (Sendung " + nummer + ") Tj 0 -20 Td (Zugestellt am "
-                + zugestellt.ToString("dd.MM.yyyy HH:mm") + ") Tj ET";
-            var objekte = new[]
-            {
-                "<</Type/Catalog/Pages 2 0 R>>",
-                "<</Type/Pages/Kids[3 0 R]/Count 1>>",
-                "<</Type/Page/Parent 2 0 R/MediaBox[0 0 595 842]/Resources<</Font<</F1 4 0 R>>>>/Contents 5 0 R>>",
-                "<</Type/Font/Subtype/Type1/BaseFont/Helvetica>>",
-                "<</Length " + text.Length + ">>\nstream\n" + text + "\nendstream"
-            };
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var stellen = new List<int>();
-            for (var i = 0; i < objekte.Length; i++)
-            {
-                stellen.Add(pdf.Length);
-                pdf.Append(i + 1).Append(" 0 obj\n").Append(objekte[i]).Append("\nendobj\n");
-            }
-            var xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objekte.Length + 1).Append("\n0000000000 65535 f \n");
-            stellen.ForEach(s => pdf.Append(s.ToString("D10")).Append(" 00000 n \n"));
-            pdf.Append("trailer\n<</Size ").Append(objekte.Length + 1).Append("/Root 1 0 R>>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            Send(context, Encoding.ASCII.GetBytes(pdf.ToString()), "application/pdf");
+            Send(context, Pdf(new[] { new[] { "Zustellnachweis", "Sendung " + nummer, "Zugestellt am " + zugestellt.ToString("dd.MM.yyyy HH:mm") } }), "application/pdf");
         }
     }
 

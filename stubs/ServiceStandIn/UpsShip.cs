@@ -192,7 +192,7 @@ namespace ServiceStandIn
             }
             lines.Add("Total " + total.ToString("F2", Inv) + " " + Text(forms, "CurrencyCode") + "   Weight " + weight.ToString("0.0", Inv) + " " + unit);
             return new XElement(Ship + "Form", new XElement(IF + "Code", "01"), new XElement(IF + "Description", "All Requested International Forms"),
-                new XElement(IF + "Image", Code(IF + "ImageFormat", "PDF", "PDF"), new XElement(IF + "GraphicImage", Convert.ToBase64String(Pdf(lines)))),
+                new XElement(IF + "Image", Code(IF + "ImageFormat", "PDF", "PDF"), new XElement(IF + "GraphicImage", Convert.ToBase64String(Pdf(new[] { lines })))),
                 new XElement(IF + "FormGroupId", "FG" + number.Substring(10)),
                 Text(forms, "FormGroupIdName") == "" ? null : new XElement(IF + "FormGroupIdName", Text(forms, "FormGroupIdName")));
         }
@@ -242,28 +242,6 @@ namespace ServiceStandIn
         private static byte[] Zpl(List<string> lines)
         {
             return Encoding.ASCII.GetBytes("^XA^CF0,30" + string.Concat(lines.Select((l, i) => "^FO30," + (30 + 40 * i) + "^FD" + l + "^FS")) + "^XZ");
-        }
-
-        /// <summary>A one-page PDF with the lines in Helvetica.</summary>
-        private static byte[] Pdf(List<string> lines)
-        {
-            var text = "BT /F1 11 Tf 40 800 Td 16 TL" + string.Concat(lines.Select(l => " (" + l.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)") + ") '")) + " ET";
-            var objects = new[] { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
-                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>",
-                "<< /Length " + text.Length + " >>\nstream\n" + text + "\nendstream" };
-            var pdf = new StringBuilder("%PDF-1.4\n");
-            var offsets = new List<int>();
-            for (var i = 0; i < objects.Length; i++)
-            {
-                offsets.Add(pdf.Length);
-                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
-            }
-            var xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
-            offsets.ForEach(o => pdf.Append(o.ToString("D10")).Append(" 00000 n \n"));
-            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            return Encoding.GetEncoding(1252).GetBytes(pdf.ToString());
         }
 
         /// <summary>"1Z" + shipper number, service and serial, and the check digit over them.</summary>
