@@ -59,7 +59,7 @@ namespace TaresClient
                 #endregion troubleshooting end
                 #region initialisations
 
-                string taresUrl = "https://xtares.admin.ch/tares/login/loginFormFiller.do";
+                string taresUrl = System.Configuration.ConfigurationManager.AppSettings["TaresUrl"] ?? "https://xtares.admin.ch/tares/login/loginFormFiller.do";
                 string taresResaultUrl = "https://xtares.admin.ch/tares/main/mainFormFiller.do";
 
                 Uri url = new Uri(taresUrl);
@@ -121,9 +121,7 @@ namespace TaresClient
                 string export = "export";
                 string import = "import";
 
-                // Both checks use case-insensitive comparison, but Enum.TryParse below is
-                // case-sensitive, so "Import" passes here and then parses as the first enum value,
-                // export.
+                // Both checks use case-insensitive comparison, and so does Enum.TryParse below.
                 if (!newInput.TypeOfTraffic.Equals(export, StringComparison.OrdinalIgnoreCase) &!newInput.TypeOfTraffic.Equals(import, StringComparison.OrdinalIgnoreCase))
                 {
                     driver.Close();
@@ -133,7 +131,7 @@ namespace TaresClient
                 }
 
                 InOrOut typeOfTraffic;
-                Enum.TryParse<InOrOut>(newInput.TypeOfTraffic, out typeOfTraffic);
+                Enum.TryParse<InOrOut>(newInput.TypeOfTraffic, true, out typeOfTraffic);
 
                 string exportImport = "kopfdaten_dot_direction";
                 var exportImportSelection = new SelectElement(wait.Until(Condition(By.Id(exportImport))));
@@ -207,7 +205,7 @@ namespace TaresClient
 
                 // Enter submits the form; the body wait below holds off reading the URL until a
                 // page body is displayed.
-                itemNumberField.SendKeys(Keys.Enter);
+                itemNumberField.SendKeys(OpenQA.Selenium.Keys.Enter);
                 #endregion
 
                 //checking resulting site
