@@ -93,7 +93,8 @@ namespace ServiceStandIn
 
     }
 
-    /// <summary>Proof of delivery: one PDF per waybill sent; an unknown waybill gets the error message code.</summary>
+    /// <summary>Proof of delivery: for the summary image one PDF with a table row per waybill in the first shipment, else one PDF per
+    /// waybill sent; an unknown waybill gets the error message code.</summary>
     internal class DhlEpod : DhlService
     {
         public override string Path => "/dhl/epod";
@@ -103,15 +104,25 @@ namespace ServiceStandIn
             var msg = Find(request, "MSG");
             var awbs = msg.Descendants().Where(e => e.Name.LocalName == "Shp").Select(e => (string)e.Attribute("Id") ?? "").ToList();
             var unknown = awbs.Where(a => !IsAwb(a)).ToList();
-            var bd = new XElement("Bd");
-            foreach (var awb in awbs.Except(unknown))
+            var summary = msg.Descendants().Any(e => e.Name.LocalName == "GenrcRqCritr" && (string)e.Attribute("TyCd") == "IMG_CONTENT" && (string)e.Attribute("Val") == "epod-table-summary");
+            var rows = awbs.Except(unknown).Select(awb =>
             {
-                var history = History(awb, out var shipped, out var signatory);
-                var delivered = history.Last();
-                var pdf = Pdf(new[] { new[] { "PROOF OF DELIVERY", "", "Waybill: " + awb, "Shipped: " + shipped.ToString("yyyy-MM-dd HH:mm", Inv),
-                    "Delivered: " + delivered[0].Replace("T", " "), "Service area: " + delivered[4], "Signed for by: " + signatory } });
-                bd.Add(new XElement("Shp", new XAttribute("Id", awb), new XElement("ShpInDoc", new XElement("SDocs",
-                    new XElement("SDoc", new XAttribute("DocTyCd", "POD"), new XElement("Img", new XAttribute("Img", Convert.ToBase64String(pdf))))))));
+                var delivered = History(awb, out var shipped, out var signatory).Last();
+                return new[] { awb, shipped.ToString("yyyy-MM-dd HH:mm", Inv), delivered[0].Replace("T", " "), delivered[4], signatory };
+            }).ToList();
+            var bd = new XElement("Bd");
+            if (summary && rows.Count > 0)
+            {
+                bd.Add(Shipment(rows[0][0], Pdf(new[] { new[] { "PROOF OF DELIVERY", "", "Waybill | Shipped | Delivered | Service area | Signed for by" }
+                    .Concat(rows.Select(r => string.Join(" | ", r))) })));
+            }
+            else
+            {
+                foreach (var r in rows)
+                {
+                    bd.Add(Shipment(r[0], Pdf(new[] { new[] { "PROOF OF DELIVERY", "", "Waybill: " + r[0], "Shipped: " + r[1], "Delivered: " + r[2],
+                        "Service area: " + r[3], "Signed for by: " + r[4] } })));
+                }
             }
             XElement error;
             if (awbs.Count == 0)
@@ -131,6 +142,12 @@ namespace ServiceStandIn
                 new XElement("Hdr", new XAttribute("Id", (string)hdr?.Attribute("Id") ?? ""), new XAttribute("Ver", "1.038"), new XAttribute("Dtm", DateTime.Now.ToString("s", Inv)),
                     new XElement("Sndr", new XAttribute("AppCd", "DHL"), new XAttribute("AppNm", "ePOD"))),
                 bd, new XElement("DatTrErr", error))), request.Name.NamespaceName);
+        }
+
+        private static XElement Shipment(string awb, byte[] pdf)
+        {
+            return new XElement("Shp", new XAttribute("Id", awb), new XElement("ShpInDoc", new XElement("SDocs",
+                new XElement("SDoc", new XAttribute("DocTyCd", "POD"), new XElement("Img", new XAttribute("Img", Convert.ToBase64String(pdf)))))));
         }
 
         private static XElement ErrorMessage(string code, string text, string detail, string field, string fieldText)

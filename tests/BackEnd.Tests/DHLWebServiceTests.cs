@@ -16,13 +16,16 @@ namespace BackEnd.Tests
         public void PodSchreibtPdfUndZeile()
         {
             var folder = ProgramRunner.NewFolder();
-            Import(folder, new object[] { "AWBNR1", Awb }.Concat(Slots(2, 10, "AWBNR", "")).ToArray());
+            Import(folder, new object[] { "AWBNR1", Awb, "AWBNR2", "4007001003" }.Concat(Slots(3, 10, "AWBNR", "")).ToArray());
 
             var row = Assert.Single(Run(folder, "POD", "dhl/epod", "ERRORLEVEL", "RETWERT1", "FILE"));
             Assert.Equal("1", row["ERRORLEVEL"]);
             Assert.Equal("Success", row["RETWERT1"]);
             Assert.StartsWith(folder, row["FILE"]);
-            Assert.Contains("Waybill: " + Awb, File.ReadAllText(row["FILE"]));
+            // One summary PDF with a row per waybill.
+            var pdf = File.ReadAllText(row["FILE"]);
+            Assert.Contains("(" + Awb + " | ", pdf);
+            Assert.Contains("(4007001003 | ", pdf);
             Assert.True(File.Exists(folder + "dhlPodSend.xml"));
             Assert.Contains("MsgCIgd=\"100000\"", File.ReadAllText(folder + "dhlPodReturn.xml"));
         }
