@@ -6,16 +6,16 @@ namespace DHLWebService
     static class Program
     {
         /// <summary>
-        /// Windows Forms needs a single-threaded COM apartment.
+        /// Der Haupteinstiegspunkt für die Anwendung.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
         {
-            var version = "DHLWebService";
+            string cVersion = "DHLWebService";
             Application.DoEvents();
 
-            // The constructor does all the work; the instance is discarded.
-            new CyvavoDHLWebService(args, version);
+            // All work runs inside the constructor; the process ends when it returns.
+            new CyvavoDHLWebService(args, cVersion);
         }
     }
 }

@@ -59,7 +59,7 @@ namespace TaresClient
                 #endregion troubleshooting end
                 #region initialisations
 
-                string taresUrl = System.Configuration.ConfigurationManager.AppSettings["TaresUrl"] ?? "https://xtares.admin.ch/tares/login/loginFormFiller.do";
+                string taresUrl = System.Configuration.ConfigurationManager.AppSettings["TaresUrl"];
                 string taresResaultUrl = "https://xtares.admin.ch/tares/main/mainFormFiller.do";
 
                 Uri url = new Uri(taresUrl);

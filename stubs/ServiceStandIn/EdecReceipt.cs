@@ -18,7 +18,6 @@ namespace ServiceStandIn
 {
     public class EdecReceipt : StandInService
     {
-        private static readonly XNamespace SoapEnv = "http://schemas.xmlsoap.org/soap/envelope/";
         private static readonly XNamespace Wsse = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
         private static readonly XNamespace Wsu = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd";
         private static readonly XNamespace Receipt = "http://www.e-dec.ch/xml/schema/edecReceiptResponse/v3";
@@ -158,10 +157,11 @@ namespace ServiceStandIn
             return digits.PadLeft(6, '0').Substring(Math.Max(0, digits.Length - 6));
         }
 
+        /// <summary>A SOAP fault with the SOAP-ENV prefix, by which the client tells a fault from a receipt.</summary>
         private static void Fault(HttpListenerContext context, string text)
         {
-            Send(context, new XElement(SoapEnv + "Envelope", new XAttribute(XNamespace.Xmlns + "SOAP-ENV", SoapEnv),
-                new XElement(SoapEnv + "Body", new XElement(SoapEnv + "Fault",
+            Send(context, new XElement(Soap + "Envelope", new XAttribute(XNamespace.Xmlns + "SOAP-ENV", Soap),
+                new XElement(Soap + "Body", new XElement(Soap + "Fault",
                     new XElement("faultcode", "SOAP-ENV:Client"),
                     new XElement("faultstring", text)))).ToString(SaveOptions.DisableFormatting), "text/xml; charset=utf-8", 500);
         }
@@ -170,18 +170,18 @@ namespace ServiceStandIn
         /// timestamp, by a ds:Signature in the wsse:Security header carrying the signing certificate as token.</summary>
         private static void Reply(HttpListenerContext context, XElement content)
         {
-            var envelope = new XElement(SoapEnv + "Envelope",
-                new XAttribute(XNamespace.Xmlns + "SOAP-ENV", SoapEnv),
+            var envelope = new XElement(Soap + "Envelope",
+                new XAttribute(XNamespace.Xmlns + "SOAP-ENV", Soap),
                 new XAttribute(XNamespace.Xmlns + "wsse", Wsse),
                 new XAttribute(XNamespace.Xmlns + "wsu", Wsu),
-                new XElement(SoapEnv + "Header", new XElement(Wsse + "Security", new XAttribute(SoapEnv + "mustUnderstand", "1"),
+                new XElement(Soap + "Header", new XElement(Wsse + "Security", new XAttribute(Soap + "mustUnderstand", "1"),
                     new XElement(Wsse + "BinarySecurityToken", new XAttribute(Wsu + "Id", "X509-1"), new XAttribute("ValueType", TokenType),
                         new XAttribute("EncodingType", "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-soap-message-security-1.0#Base64Binary"),
                         Convert.ToBase64String(signer.Value.RawData)),
                     new XElement(Wsu + "Timestamp", new XAttribute(Wsu + "Id", "TS-1"),
                         new XElement(Wsu + "Created", DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'")),
                         new XElement(Wsu + "Expires", DateTime.UtcNow.AddMinutes(5).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'"))))),
-                new XElement(SoapEnv + "Body", new XAttribute(Wsu + "Id", "Body-1"),
+                new XElement(Soap + "Body", new XAttribute(Wsu + "Id", "Body-1"),
                     new XElement(Receipt + "receiptResponse", new XAttribute("xmlns", Receipt.NamespaceName), new XAttribute("schemaVersion", "3.0"), content)));
 
             var doc = new XmlDocument { PreserveWhitespace = true };

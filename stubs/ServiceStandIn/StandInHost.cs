@@ -31,13 +31,6 @@ namespace ServiceStandIn
             new Thread(Listen) { IsBackground = true }.Start(listener);
         }
 
-        public static void Stop()
-        {
-            listener.Stop();
-            listener.Close();
-            Url = null;
-        }
-
         private static void Listen(object state)
         {
             var own = (HttpListener)state;

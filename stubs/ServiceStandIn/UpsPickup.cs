@@ -3,7 +3,6 @@
 // computed from the pieces, the weight, the address and the service date.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Xml.Linq;
@@ -13,7 +12,6 @@ namespace ServiceStandIn
     public class UpsPickup : StandInService
     {
         private static readonly XNamespace Pkup = "http://www.ups.com/XMLSchema/XOLTWS/Pickup/v1.1";
-        private static readonly XNamespace Common = "http://www.ups.com/XMLSchema/XOLTWS/Common/v1.0";
 
         // PRN -> (account, pickup), in the order they were made
         private readonly List<Tuple<string, string, XElement>> pickups = new List<Tuple<string, string, XElement>>();
@@ -37,7 +35,7 @@ namespace ServiceStandIn
                         break;
                     case "PickupRateRequest":
                         var sameDay = Text(request, "ServiceDateOption") == "01";
-                        SoapReply(context, Reply("PickupRateResponse", request, RateResult(Find(request, "PickupAddress"), 1, 0m, sameDay)));
+                        SoapReply(context, UpsRate.Reply(Pkup, "pkup", "PickupRateResponse", request, RateResult(Find(request, "PickupAddress"), 1, 0m, sameDay)));
                         break;
                     case "PickupCancelRequest":
                         var prn = Text(request, "PRN");
@@ -48,13 +46,13 @@ namespace ServiceStandIn
                             return;
                         }
                         pickups.Remove(pickup);
-                        SoapReply(context, Reply("PickupCancelResponse", request,
+                        SoapReply(context, UpsRate.Reply(Pkup, "pkup", "PickupCancelResponse", request,
                             new XElement(Pkup + "PickupType", "01"),
                             new XElement(Pkup + "GWNStatus", new XElement(Pkup + "Code", "005"), new XElement(Pkup + "Description", "Cancelled"))));
                         break;
                     case "PickupPendingStatusRequest":
                         var account = Text(request, "AccountNumber");
-                        SoapReply(context, Reply("PickupPendingStatusResponse", request,
+                        SoapReply(context, UpsRate.Reply(Pkup, "pkup", "PickupPendingStatusResponse", request,
                             pickups.Where(p => p.Item2 == account).Select(p => p.Item3)));
                         break;
                     default:
@@ -66,7 +64,7 @@ namespace ServiceStandIn
 
         private void Creation(HttpListenerContext context, XElement request)
         {
-            var pieces = request.Elements().Where(e => e.Name.LocalName == "PickupPiece").Sum(p => Number(Text(p, "Quantity")));
+            var pieces = request.Elements().Where(e => e.Name.LocalName == "PickupPiece").Sum(p => UpsRate.Number(Text(p, "Quantity")));
             var account = Text(Find(request, "Account"), "AccountNumber");
             var date = Text(request, "PickupDate");
             if (pieces <= 0 || date.Length != 8)
@@ -88,10 +86,10 @@ namespace ServiceStandIn
                 new XElement(Pkup + "ContactName", Text(address, "ContactName")),
                 new XElement(Pkup + "ReferenceNumber", Text(request, "ReferenceNumber")))));
             var rated = Text(request, "RatePickupIndicator") == "Y";
-            SoapReply(context, Reply("PickupCreationResponse", request,
+            SoapReply(context, UpsRate.Reply(Pkup, "pkup", "PickupCreationResponse", request,
                 new XElement(Pkup + "PRN", prn),
                 rated ? new XElement(Pkup + "RateStatus", new XElement(Pkup + "Code", "01"), new XElement(Pkup + "Description", "Rated successfully")) : null,
-                rated ? RateResult(address, pieces, Number(Text(Find(request, "TotalWeight"), "Weight")), false) : null));
+                rated ? RateResult(address, pieces, UpsRate.Number(Text(Find(request, "TotalWeight"), "Weight")), false) : null));
         }
 
         // Base charge per piece and weight, a same-day and a residential surcharge, and the country's tax.
@@ -116,34 +114,12 @@ namespace ServiceStandIn
                 result.Add(new XElement(Pkup + "ChargeDetail",
                     new XElement(Pkup + "ChargeCode", charge.Item1),
                     new XElement(Pkup + "ChargeDescription", charge.Item2),
-                    new XElement(Pkup + "ChargeAmount", Amount(charge.Item3)),
-                    new XElement(Pkup + "TaxAmount", Amount(charge.Item3 * taxRate))));
+                    new XElement(Pkup + "ChargeAmount", UpsRate.Amount(charge.Item3)),
+                    new XElement(Pkup + "TaxAmount", UpsRate.Amount(charge.Item3 * taxRate))));
             }
             var total = charges.Sum(c => c.Item3);
-            result.Add(new XElement(Pkup + "TotalTax", Amount(total * taxRate)), new XElement(Pkup + "GrandTotalOfAllCharge", Amount(total * (1 + taxRate))));
+            result.Add(new XElement(Pkup + "TotalTax", UpsRate.Amount(total * taxRate)), new XElement(Pkup + "GrandTotalOfAllCharge", UpsRate.Amount(total * (1 + taxRate))));
             return result;
-        }
-
-        private static XElement Reply(string name, XElement request, params object[] content)
-        {
-            var context = Text(Find(request, "TransactionReference"), "CustomerContext");
-            return new XElement(Pkup + name, new XAttribute(XNamespace.Xmlns + "pkup", Pkup), new XAttribute(XNamespace.Xmlns + "common", Common),
-                new XElement(Common + "Response",
-                    new XElement(Common + "ResponseStatus", new XElement(Common + "Code", "1"), new XElement(Common + "Description", "Success")),
-                    context == "" ? null : new XElement(Common + "TransactionReference", new XElement(Common + "CustomerContext", context))),
-                content);
-        }
-
-
-        private static decimal Number(string text)
-        {
-            decimal value;
-            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0m;
-        }
-
-        private static string Amount(decimal value)
-        {
-            return Math.Round(value, 2).ToString("0.00", CultureInfo.InvariantCulture);
         }
     }
 }

@@ -164,7 +164,7 @@ namespace ServiceStandIn
                 new XElement(Rate + "Weight", weight.ToString("0.0", CultureInfo.InvariantCulture)));
         }
 
-        // The UPS services' common parts (also used by the time in transit stand-in).
+        // The UPS services' common parts (also used by the time in transit and pickup stand-ins).
 
         internal static XElement Reply(XNamespace ns, string prefix, string name, XElement request, params object[] content)
         {
@@ -183,7 +183,7 @@ namespace ServiceStandIn
             return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out value) ? value : 0m;
         }
 
-        private static string Amount(decimal value)
+        internal static string Amount(decimal value)
         {
             return Math.Round(value, 2).ToString("0.00", CultureInfo.InvariantCulture);
         }

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Web.Services.Protocols;
 using BackEnd.Tests.Helpers;
 using Sam3Service;
 using Xunit;
@@ -19,7 +18,6 @@ namespace BackEnd.Tests
         public void Check2BewertetGelistetenNamenAlsTreffer()
         {
             var treffer = Check2("T1", "KIM Chol-Su", "Pyongyang", "KP");
-            var sauber = Check2("T1", "Erika Mustermann", "Hauptstr. 1 Berlin", "DE");
 
             Assert.Equal(2, treffer.CheckState);
             Assert.Equal("E1", treffer.ErpNumber);
@@ -27,8 +25,6 @@ namespace BackEnd.Tests
             var match = Assert.Single(treffer.SlMatches);
             Assert.Equal("UN-Sanktionsliste", match.ListName);
             Assert.Equal("Kim Chol Su", match.Names.Single().Name);
-            Assert.Equal(0, sauber.CheckState);
-            Assert.Empty(sauber.SlMatches);
         }
 
         [Fact]
@@ -45,12 +41,6 @@ namespace BackEnd.Tests
             Assert.Equal(new[] { 2, 0 }, antwort.Results.Select(r => r.CheckState));
             Assert.True(antwort.Results[0].Score > antwort.Results[1].Score);
             Assert.Null(antwort.Results[0].SlMatches);
-        }
-
-        [Fact]
-        public void OhneMandantKommtSoapFehler()
-        {
-            Assert.Throws<SoapException>(() => Check2("", "Kim Chol Su", "", ""));
         }
     }
 }

@@ -6,16 +6,16 @@ namespace FedexDocumentUploadService
     static class Program
     {
         /// <summary>
-        /// Windows Forms needs a single-threaded COM apartment.
+        /// Der Haupteinstiegspunkt für die Anwendung.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
         {
-            var version = "FedexDocumentUploadService";
+            string cVersion = "FedexDocumentUploadService";
             Application.DoEvents();
 
-            // The constructor does all the work; the instance is discarded.
-            new FedexDocumentUploadService(args, version);
+            // All work runs inside the constructor; the process ends when it returns.
+            new FedexDocumentUploadService(args, cVersion);
         }
     }
 }
