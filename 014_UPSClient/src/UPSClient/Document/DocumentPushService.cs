@@ -100,11 +100,13 @@ namespace UPSClient.Document
                 // settingsReq is never applied, so the logged XML is not indented.
                 XmlWriter WriteReq = XmlWriter.Create(uebergabePfad + "PushRequestSend.xml");
                 writerReq.Serialize(WriteReq, pushtoimagerepositoryrequest);
+                WriteReq.Close();
 
                 PushToImageRepositoryResponse documentresponse = paperlessdocument.ProcessPushToImageRepository(pushtoimagerepositoryrequest);
                 System.Xml.Serialization.XmlSerializer writerRes = new System.Xml.Serialization.XmlSerializer(typeof(PaperlessDocumentReference.PushToImageRepositoryResponse));
                 WriteReq = XmlWriter.Create(uebergabePfad + "PushRequestReturn.xml");
                 writerRes.Serialize(WriteReq, documentresponse);
+                WriteReq.Close();
                 //Return Code
                 sda.Append();
                 // Response and ResponseStatus are dereferenced without null checks. If either is
@@ -135,7 +137,7 @@ namespace UPSClient.Document
                 // The error goes to a freshly appended row. If the failure came after the status
                 // row was appended, the run leaves two rows.
                 sda.Append();
-                sda.FieldputString("ERRMESS", se.Detail.InnerText);
+                sda.FieldputString("ERRMESS", se.Detail != null ? se.Detail.InnerText : se.Message);
 
             }
             catch (Exception e)

@@ -95,11 +95,13 @@ namespace UPSClient.Document
                 settingsReq.Indent = true;
                 XmlWriter WriteReq = XmlWriter.Create(uebergabePfad + "UploadRequestSend.xml");
                 writerReq.Serialize(WriteReq, uploadrequest);
+                WriteReq.Close();
 
                 UploadResponse documentresponse = paperlessdocument.ProcessUploading(uploadrequest);
                 System.Xml.Serialization.XmlSerializer writerReq2 = new System.Xml.Serialization.XmlSerializer(typeof(PaperlessDocumentReference.UploadResponse));
                 WriteReq = XmlWriter.Create(uebergabePfad + "UploadRequestReturn.xml");
                 writerReq2.Serialize(WriteReq, documentresponse);
+                WriteReq.Close();
                 //Return Code
                 sda.Append();
                 // Status, description and alerts go into the first appended row. The first
@@ -146,7 +148,7 @@ namespace UPSClient.Document
             {
                 ErrorHandler error = new ErrorHandler(se, uebergabePfad);
                 sda.Append();
-                sda.FieldputString("ERRMESS", se.Detail.InnerText);
+                sda.FieldputString("ERRMESS", se.Detail != null ? se.Detail.InnerText : se.Message);
 
             }
             catch (Exception e)

@@ -66,14 +66,15 @@ namespace UPSClient.Document
                 System.Xml.Serialization.XmlSerializer writerReq = new System.Xml.Serialization.XmlSerializer(typeof(PaperlessDocumentReference.DeleteRequest));
                 XmlWriterSettings settingsReq = new XmlWriterSettings();
                 settingsReq.Indent = true;
-                // The request is logged before the call, so it survives a failed delete. The
-                // writer is not flushed or closed.
+                // The request is logged before the call, so it survives a failed delete.
                 XmlWriter WriteReq = XmlWriter.Create(uebergabePfad + "DeleteRequestSend.xml");
                 writerReq.Serialize(WriteReq, deleterequest);
+                WriteReq.Close();
                 DeleteResponse documentresponse = paperlessdocument.ProcessDeleting(deleterequest);
                 System.Xml.Serialization.XmlSerializer writerRes = new System.Xml.Serialization.XmlSerializer(typeof(PaperlessDocumentReference.DeleteResponse));
                 WriteReq = XmlWriter.Create(uebergabePfad + "DeleteRequestReturn.xml");
                 writerRes.Serialize(WriteReq, documentresponse);
+                WriteReq.Close();
                 //Return Code
                 sda.Append();
                 // Response and ResponseStatus are not null-checked. A missing element falls into
@@ -100,7 +101,7 @@ namespace UPSClient.Document
             {
                 ErrorHandler error = new ErrorHandler(se, uebergabePfad);
                 sda.Append();
-                sda.FieldputString("ERRMESS", se.Detail.InnerText);
+                sda.FieldputString("ERRMESS", se.Detail != null ? se.Detail.InnerText : se.Message);
 
             }
             catch (Exception e)

@@ -89,6 +89,7 @@ namespace UPSClient.Pickup
                 xmlWriter = System.Xml.XmlWriter.Create(uebergabePfad + "PickupCancelRequestSend.xml");
 
                 serializerRequest.Serialize(xmlWriter, MyWSRequest);
+                xmlWriter.Close();
 
                 // The request copy is written before the call, so it exists even when the call
                 // throws.
@@ -102,6 +103,7 @@ namespace UPSClient.Pickup
                 xmlWriter = System.Xml.XmlWriter.Create(uebergabePfad + "PickupCancelRequestReturn.xml");
 
                 serializer.Serialize(xmlWriter, MyWSResponse);
+                xmlWriter.Close();
 
                 if (MyWSResponse != null)
                 {
@@ -147,7 +149,7 @@ namespace UPSClient.Pickup
                 oAdsDbServer.Append();
                 // For SOAP faults the fault detail text is stored, since it holds the service's
                 // error description rather than the generic message.
-                oAdsDbServer.FieldputString("ERRMESS", e.Detail.InnerText);
+                oAdsDbServer.FieldputString("ERRMESS", e.Detail != null ? e.Detail.InnerText : e.Message);
             }
             catch (Exception ex)
             {

@@ -271,6 +271,7 @@ namespace UPSClient.Pickup
                     chargeCard.CardNumber = cardNumber;
                     chargeCard.SecurityCode = securityCode;
                 }
+                xmlWriter.Close();
 
                 UPSClient.PickupWebReference.PickupCreationResponse MyWSResponse = UPSWebService.ProcessPickupCreation(MyWSRequest);
 
@@ -283,6 +284,7 @@ namespace UPSClient.Pickup
                     xmlWriter = System.Xml.XmlWriter.Create(uebergabePfad + "PickupCreationRequestReturn.xml");
 
                     serializer.Serialize(xmlWriter, MyWSResponse);
+                    xmlWriter.Close();
 
                     oAdsDbServer.Append();
                     //Response-Status
@@ -348,7 +350,7 @@ namespace UPSClient.Pickup
                 // description.
                 new ErrorHandler(e, uebergabePfad);
                 oAdsDbServer.Append();
-                oAdsDbServer.FieldputString("ERRMESS", e.Detail.InnerText);
+                oAdsDbServer.FieldputString("ERRMESS", e.Detail != null ? e.Detail.InnerText : e.Message);
             }
             catch (Exception ex)
             {

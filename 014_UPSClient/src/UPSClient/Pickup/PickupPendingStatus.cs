@@ -77,6 +77,7 @@ namespace UPSClient.Pickup
                 xmlWriter = System.Xml.XmlWriter.Create(uebergabePfad + "PickupPendingStatusRequestSend.xml");
 
                 serializerRequest.Serialize(xmlWriter, MyWSRequest);
+                xmlWriter.Close();
 
                 UPSClient.PickupWebReference.PickupPendingStatusResponse MyWSResponse = UPSWebService.ProcessPickupPendingStatus(MyWSRequest);
 
@@ -87,6 +88,7 @@ namespace UPSClient.Pickup
                 xmlWriter = System.Xml.XmlWriter.Create(uebergabePfad + "PickupPendingStatusRequestReturn.xml");
 
                 serializer.Serialize(xmlWriter, MyWSResponse);
+                xmlWriter.Close();
 
                 if (MyWSResponse != null)
                 {
@@ -142,7 +144,7 @@ namespace UPSClient.Pickup
                 // from no answer.
                 new ErrorHandler(e, uebergabePfad);
                 oAdsDbServer.Append();
-                oAdsDbServer.FieldputString("ERRMESS", e.Detail.InnerText);
+                oAdsDbServer.FieldputString("ERRMESS", e.Detail != null ? e.Detail.InnerText : e.Message);
             }
             catch (Exception ex)
             {

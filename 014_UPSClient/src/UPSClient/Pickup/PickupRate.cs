@@ -105,9 +105,10 @@ namespace UPSClient.Pickup
                 XmlWriterSettings settingsReq = new XmlWriterSettings();
                 settingsReq.Indent = true;
                 // settingsReq is never passed to XmlWriter.Create, so the request file is written
-                // without indentation. The writer is not closed here.
+                // without indentation.
                 XmlWriter WriteReq = XmlWriter.Create(uebergabePfad + "PickupRateRequestSend.xml");
                 writerReq.Serialize(WriteReq, pickupRateRequest);
+                WriteReq.Close();
 
                 // The request is logged before the call, so the send file exists even when the
                 // call throws and only ERRMESS is written.
@@ -115,6 +116,7 @@ namespace UPSClient.Pickup
                 System.Xml.Serialization.XmlSerializer writerRes = new System.Xml.Serialization.XmlSerializer(typeof(PickupRateResponse));
                 WriteReq = XmlWriter.Create(uebergabePfad + "PickupRateRequestReturn.xml");
                 writerRes.Serialize(WriteReq, pickupRateResponse);
+                WriteReq.Close();
                 // A null response, or one without a Response element, appends no export row, and
                 // the run ends silently.
                 if (pickupRateResponse != null)
@@ -212,7 +214,7 @@ namespace UPSClient.Pickup
                 sda.Append();
                 // se.Detail carries the SOAP fault detail. Its inner text becomes the stored error
                 // message.
-                sda.FieldputString("ERRMESS", se.Detail.InnerText);
+                sda.FieldputString("ERRMESS", se.Detail != null ? se.Detail.InnerText : se.Message);
 
             }
             catch (Exception e)

@@ -432,10 +432,7 @@ namespace UPSClient.Rate
                         packageServiceOptions.UPSPremiumCareIndicator = importPackage.FieldGetStringTrim("SPAPOPCI");
                     }
 
-                    // The dry ice block is controlled by SPAPOPCI, the same field as the premium
-                    // care flag above, not by one of the dry ice fields. Changing either field's
-                    // meaning affects both blocks.
-                    if (!importPackage.FieldGetStringTrim("SPAPOPCI").Equals(String.Empty))
+                    if (!importPackage.FieldGetStringTrim("SPAPODWW").Equals(String.Empty))
                     {
                         istPackageServiceOptions = true;
                         RateWebService.DryIceType dryIce = new RateWebService.DryIceType();
@@ -696,6 +693,7 @@ namespace UPSClient.Rate
 
                     // InvoiceLineTotalType
                     if (!import.FieldGetStringTrim("SILCC").Equals(String.Empty) && 
+                        !import.FieldGetStringTrim("SILMV").Equals(String.Empty) &&
                         Convert.ToDecimal(import.FieldGetStringTrim("SILMV"))!=0)
                     {
                         RateWebService.InvoiceLineTotalType invoiceLine = new RateWebService.InvoiceLineTotalType();
@@ -734,6 +732,7 @@ namespace UPSClient.Rate
             // the error handlers can append to export.
             AdsDbServer export = new AdsDbServer(uebergabePfad + exportDatei, con);
             AdsDbServer exportPackages = new AdsDbServer(uebergabePfad + exportDateiPackage, con);
+            bool exportAppended = false;
 
             try
             {
@@ -761,6 +760,7 @@ namespace UPSClient.Rate
                 // error handlers. The caller can tell success from failure by whether ERRMESS is
                 // filled.
                 export.Append();
+                exportAppended = true;
                 export.FieldputString("RERSC", rateResponse.Response.ResponseStatus.Code);
                 if (rateResponse.Response.ResponseStatus.Description != null)
                     export.FieldputString("RERSD", rateResponse.Response.ResponseStatus.Description);
@@ -926,19 +926,19 @@ namespace UPSClient.Rate
                 ErrorHandler eh = new ErrorHandler(e, uebergabePfad, false);
                 export.Append();
                 // A SOAP fault's message text is in its Detail element, so that text is stored
-                // instead of e.Message. This assumes Detail is not null.
-                export.FieldputString("ERRMESS", e.Detail.InnerText);
+                // instead of e.Message. A fault without a Detail element stores e.Message.
+                export.FieldputString("ERRMESS", e.Detail != null ? e.Detail.InnerText : e.Message);
             }
             catch (Exception e)
             {
                 //Handle error.
 
                 ErrorHandler eh = new ErrorHandler(e, uebergabePfad, false);
-                export.Append();
+                if (!exportAppended)
+                    export.Append();
                 // Any other failure, including a missing element in the response, stores the
                 // exception message. If this happens after the success path has already appended,
-                // this second Append starts a new row, so the partly filled row stays in the
-                // table.
+                // the message goes into that partly filled row instead of a new one.
                 export.FieldputString("ERRMESS", e.Message);
             }
 

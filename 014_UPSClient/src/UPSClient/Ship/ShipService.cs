@@ -134,7 +134,7 @@ namespace UPSClient.Ship
                   }
               }
 
-              if (response.Response.TransactionReference.CustomerContext != null) {
+              if (response.Response.TransactionReference != null && response.Response.TransactionReference.CustomerContext != null) {
                   dbExport.FieldputString("RERSTRCC", response.Response.TransactionReference.CustomerContext);
               }
 
@@ -182,8 +182,8 @@ namespace UPSClient.Ship
                   }
 
                   if (response.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge != null) {
-                      dbExport.FieldputString("RESRFDTDCC", response.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.CurrencyCode);
-                      dbExport.FieldputString("RESRFDTDCM", response.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.MonetaryValue);
+                      dbExport.FieldputString("RESRFDTNCC", response.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.CurrencyCode);
+                      dbExport.FieldputString("RESRFDTNCM", response.ShipmentResults.FRSShipmentData.TransportationCharges.NetCharge.MonetaryValue);
                   }
               }            
 
@@ -282,19 +282,18 @@ namespace UPSClient.Ship
                           }
                       }
 
-                      // Receipt fields are written into the row most recently appended to the
-                      // alert table.
+                      // Receipt and form fields go into the package row appended above.
                       if (packageResult.ShippingReceipt != null)
                       {
-                          dbExportAlert.FieldputString("RESRPRRIC", packageResult.ShippingReceipt.ImageFormat.Code);
+                          dbExportPackage.FieldputString("RESRPRRIC", packageResult.ShippingReceipt.ImageFormat.Code);
                           if (packageResult.ShippingReceipt.ImageFormat.Description != null) {
-                              dbExportAlert.FieldputString("RESRPRRID", packageResult.ShippingReceipt.ImageFormat.Description);
+                              dbExportPackage.FieldputString("RESRPRRID", packageResult.ShippingReceipt.ImageFormat.Description);
                           }
 
                           // The receipt file name uses "S" instead of "P" and the fixed extension
                           // .html, for example ABCS1SR.html.
                           String filename = packageResult.TrackingNumber + "S" + i.ToString() + "SR.html";
-                          dbExportAlert.FieldputString("RESRPRRIG", filename);
+                          dbExportPackage.FieldputString("RESRPRRIG", filename);
                           Byte[] imageBytes = Convert.FromBase64String(packageResult.ShippingReceipt.GraphicImage);
                           using (FileStream fs = File.Create(uebergabePfad + filename, imageBytes.Length))
                           {
@@ -305,40 +304,38 @@ namespace UPSClient.Ship
 
                       if (packageResult.Form != null)
                       {
-                          dbExportAlert.FieldputString("RESRPRFOC", packageResult.Form.Code);
-                          dbExportAlert.FieldputString("RESRPRFOD", packageResult.Form.Description);
+                          dbExportPackage.FieldputString("RESRPRFOC", packageResult.Form.Code);
+                          dbExportPackage.FieldputString("RESRPRFOD", packageResult.Form.Description);
                           if (packageResult.Form.Image != null && packageResult.Form.Image.ImageFormat != null) {
-                              dbExportAlert.FieldputString("RESRPRFIC", packageResult.Form.Image.ImageFormat.Code);
+                              dbExportPackage.FieldputString("RESRPRFIC", packageResult.Form.Image.ImageFormat.Code);
                               if (packageResult.Form.Image.ImageFormat.Description != null) {
-                                  dbExportAlert.FieldputString("RESRPRFID", packageResult.Form.Image.ImageFormat.Description);
+                                  dbExportPackage.FieldputString("RESRPRFID", packageResult.Form.Image.ImageFormat.Description);
                               }
                           }
 
-                          dbExportAlert.FieldputString("RESRPRFIC", packageResult.Form.Code);
+                          dbExportPackage.FieldputString("RESRPRFIC", packageResult.Form.Code);
 
                           if (packageResult.Form.Image != null)
                           {
-                              dbExportAlert.FieldputString("RESRPRFIC", packageResult.Form.Image.ImageFormat.Code);
-                          }
-                          // The form file extension comes from the form code, not from the image
-                          // format.
-                          String filename = packageResult.TrackingNumber + "P" + i.ToString() + "FO." + packageResult.Form.Code;
-                          dbExportAlert.FieldputString("RESRPRFIG", filename);
-                          // Reads Form.Image without a null test, so a form without an image
-                          // throws here and the generic catch handles it.
-                          Byte[] imageBytes = Convert.FromBase64String(packageResult.Form.Image.GraphicImage);
-                          using (FileStream fs = File.Create(uebergabePfad + filename, imageBytes.Length))
-                          {
-                              fs.Write(imageBytes, 0, imageBytes.Length);
-                              fs.Close();
+                              dbExportPackage.FieldputString("RESRPRFIC", packageResult.Form.Image.ImageFormat.Code);
+                              // The form file extension comes from the form code, not from the
+                              // image format. A form without an image gets no file.
+                              String filename = packageResult.TrackingNumber + "P" + i.ToString() + "FO." + packageResult.Form.Code;
+                              dbExportPackage.FieldputString("RESRPRFIG", filename);
+                              Byte[] imageBytes = Convert.FromBase64String(packageResult.Form.Image.GraphicImage);
+                              using (FileStream fs = File.Create(uebergabePfad + filename, imageBytes.Length))
+                              {
+                                  fs.Write(imageBytes, 0, imageBytes.Length);
+                                  fs.Close();
+                              }
                           }
 
                           if (packageResult.Form.FormGroupId != null) {
-                              dbExportAlert.FieldputString("RESRPRFFG", packageResult.Form.FormGroupId);
+                              dbExportPackage.FieldputString("RESRPRFFG", packageResult.Form.FormGroupId);
                           }
 
                           if (packageResult.Form.FormGroupIdName != null) {
-                              dbExportAlert.FieldputString("RESRPRFFN", packageResult.Form.FormGroupIdName);
+                              dbExportPackage.FieldputString("RESRPRFFN", packageResult.Form.FormGroupIdName);
                           }
                       }
                   }
@@ -436,7 +433,7 @@ namespace UPSClient.Ship
               // caller sees the service's own message.
               new ErrorHandler(ex, uebergabePfad, false);
               dbExport.Append();
-              dbExport.FieldputString("ERRMESS", ex.Detail.InnerText);
+              dbExport.FieldputString("ERRMESS", ex.Detail != null ? ex.Detail.InnerText : ex.Message);
           }
           catch (System.Exception ex)
           {
@@ -458,8 +455,7 @@ namespace UPSClient.Ship
 
         /// <summary>
         /// Builds the shipment-level service options. It is only called when one of the fields
-        /// tested in GetShipmentType is non-empty. A flag such as SMPFROD or SMPFHFP on its own
-        /// does not cause this method to run, so it is not sent.
+        /// tested in GetShipmentType is non-empty.
         /// </summary>
         private ShipmentTypeShipmentServiceOptions getShipmentServiceOptions(_AdsDbServer dbImport, _AdsDbServer dbImportProduct) {
 
@@ -563,11 +559,10 @@ namespace UPSClient.Ship
 
                         for (int i = 1; i <= 3; i++) {
 
-                            // Stops at the first quantity of 0, so items after it are ignored even
-                            // if they are filled. Int32.Parse throws on an empty or non-numeric
-                            // quantity. That exception leaves the constructor's try block and ends
-                            // in the generic catch, which writes an ERRMESS row.
-                            if (Int32.Parse(dbImport.FieldGetStringTrim("SMPFIFCCQ" + i.ToString())) == 0)
+                            // Stops at the first empty quantity or quantity of 0, so items after it
+                            // are ignored even if they are filled.
+                            if (dbImport.FieldGetStringTrim("SMPFIFCCQ" + i.ToString()).Equals(String.Empty) ||
+                                Int32.Parse(dbImport.FieldGetStringTrim("SMPFIFCCQ" + i.ToString())) == 0)
                             {
                                 break;
                             }
@@ -671,7 +666,7 @@ namespace UPSClient.Ship
 
                 #region UltimateConsignee
                 UltimateConsigneeType ultCons = new UltimateConsigneeType();
-                ultCons.CompanyName = dbImport.FieldGetStringTrim("SMPFIUCTFO");
+                ultCons.CompanyName = dbImport.FieldGetStringTrim("SMPFIUCTFC");
 
                 adr = new AddressType();
                 string[] adlineu = new string[] { dbImport.FieldGetStringTrim("SMPFIUCTFL") };
@@ -689,7 +684,7 @@ namespace UPSClient.Ship
 
                 #region IntermediateConsignee
                 IntermediateConsigneeType intCon = new IntermediateConsigneeType();
-                intCon.CompanyName = dbImport.FieldGetStringTrim("SMPFIICTFO");
+                intCon.CompanyName = dbImport.FieldGetStringTrim("SMPFIICTFC");
 
                 adr = new AddressType();
                 string[] adlinei = new string[] { dbImport.FieldGetStringTrim("SMPFIICTFL") };
@@ -744,6 +739,7 @@ namespace UPSClient.Ship
                 phonType = new PhoneType();
                 phonType.Number = dbImport.FieldGetStringTrim("SMPFISCTFU");
                 phonType.Extension = dbImport.FieldGetStringTrim("SMPFISCTFE");
+                soldTo.Phone = phonType;
                 
                 soldTo.Option = dbImport.FieldGetStringTrim("SMPFISCTFN");
 
@@ -856,7 +852,7 @@ namespace UPSClient.Ship
                 #endregion Product
 
                 intFormType.InvoiceNumber = dbImport.FieldGetStringTrim("SMPFIFIN");
-                intFormType.InvoiceNumber = dbImport.FieldGetStringTrim("SMPFIFID");
+                intFormType.InvoiceDate = dbImport.FieldGetStringTrim("SMPFIFID");
                 intFormType.PurchaseOrderNumber = dbImport.FieldGetStringTrim("SMPFIFPO");
                 intFormType.TermsOfShipment = dbImport.FieldGetStringTrim("SMPFIFTS");
                 intFormType.ReasonForExport = dbImport.FieldGetStringTrim("SMPFIFRE");
@@ -1595,7 +1591,7 @@ namespace UPSClient.Ship
 
              if (!dbImport.FieldGetStringTrim("SMMR").Equals(String.Empty))
              {
-                 shipmentType.MovementReferenceNumber = "";
+                 shipmentType.MovementReferenceNumber = dbImport.FieldGetStringTrim("SMMR");
              }
 
 
@@ -1693,7 +1689,7 @@ namespace UPSClient.Ship
              }
 
              #region ShipmentServiceOptions
-             // These eight fields are the only ones that decide whether the service options are
+             // These fields are the only ones that decide whether the service options are
              // built at all. A new option read inside getShipmentServiceOptions also needs a test
              // here, or it will never reach the request.
              if (!dbImport.FieldGetStringTrim("SMPFILCC").Equals(String.Empty) ||
@@ -1703,7 +1699,16 @@ namespace UPSClient.Ship
                 !dbImport.FieldGetStringTrim("SMPFDCTY").Equals(String.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFLMCO").Equals(String.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFPNEMA").Equals(String.Empty) ||
-                !dbImport.FieldGetStringTrim("SMPFSDI").Equals(String.Empty)) 
+                !dbImport.FieldGetStringTrim("SMPFSDI").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFROD").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFICI").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFCIR").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFUCN").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFEFI").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFHFP").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFDAU").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFLFP").Equals(String.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFLFD").Equals(String.Empty)) 
             {
                  shipmentType.ShipmentServiceOptions = this.getShipmentServiceOptions(dbImport, dbImportProdcut);
             }

@@ -130,10 +130,11 @@ namespace UPSClient.TimeInTransit {
            request.TotalPackagesInShipment = Import.FieldGetStringTrim("TTTP");
 
            // InvoiceLine Warum geht das bei UPS nur zusammen
-           if(!Import.FieldGetStringTrim("TTILCC").Equals(string.Empty) && Convert.ToDecimal(Import.FieldGetStringTrim("TTILMV")) != (decimal)0.0)
+           if(!Import.FieldGetStringTrim("TTILCC").Equals(string.Empty) && !Import.FieldGetStringTrim("TTILMV").Equals(string.Empty) && Convert.ToDecimal(Import.FieldGetStringTrim("TTILMV")) != (decimal)0.0)
            {
                // The invoice total is sent only when a currency code is present and the value is
-               // not zero. For example, currency set with value 0.00 sends no invoice line at all.
+               // filled and not zero. For example, currency set with value 0.00 or an empty value
+               // sends no invoice line at all.
                TimeInTransitWebReference.InvoiceLineTotalType invoiceLineTotal = new TimeInTransitWebReference.InvoiceLineTotalType();
                invoiceLineTotal.CurrencyCode = Import.FieldGetStringTrim("TTILCC");
                invoiceLineTotal.MonetaryValue = Import.FieldGetStringTrim("TTILMV");
@@ -299,7 +300,7 @@ namespace UPSClient.TimeInTransit {
                            }
                            if(sst.Disclaimer != null)
                            {
-                               ExportServiceSummary.FieldputString("RETRSSDI",sst.Service.Code);
+                               ExportServiceSummary.FieldputString("RETRSSDI",sst.Disclaimer);
                            }
 
                            // Arrival and pickup date and time, plus business days, are written
@@ -431,7 +432,7 @@ namespace UPSClient.TimeInTransit {
                // The error goes into a newly appended row. If the failure happens after the result
                // row was appended, the export table ends up with both rows.
                Export.Append();
-               Export.FieldputString("ERRMESS",e.Detail.InnerText);
+               Export.FieldputString("ERRMESS",e.Detail != null ? e.Detail.InnerText : e.Message);
            }
            catch (System.Exception e)
            {
