@@ -222,8 +222,9 @@ namespace EvvClient6
         private void GetEvv(HttpWebRequest request, string envelope, DocListEl docListEl, string version)
         {
             string result = StreamSoapRequest(request, envelope);
-            // SOAP faults are stored as evv<number>Error.xml, and no decision file is written.
-            if (result.Contains("<SOAP-ENV:Fault"))
+            // SOAP faults, and error texts of failed requests that hold no decision, are stored as
+            // evv<number>Error.xml, and no decision file is written.
+            if (result.Contains("<SOAP-ENV:Fault") || !result.Contains("<" + docListEl.DocType + ">"))
             {
                 string pathError = evvArguments.UebergabePfad + "evv" + docListEl.DocNumber + "Error.xml";
                 using (StreamWriter writer = File.CreateText(pathError))
@@ -593,7 +594,7 @@ namespace EvvClient6
             trust.Add(new TrustAnchor(caCert, null));
             ISet trustAnchors = trust;
             PkixParameters pkixParams = new PkixParameters(trustAnchors);
-            pkixParams.IsRevocationEnabled = false;
+            pkixParams.IsRevocationEnabled = true;
 
             IList intermediateCerts = new ArrayList();
             intermediateCerts.Add(caCert);

@@ -3,7 +3,15 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
+using System.Xml;
 using BackEnd.Tests.Helpers;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
 using Xunit;
 
 namespace BackEnd.Tests
@@ -71,6 +79,18 @@ namespace BackEnd.Tests
             Assert.True(File.Exists(folder + "evvGesamt26CHIM4567891201_VVZ_1.xml.txt"));
             Assert.Contains("<SOAP-ENV:Fault>", File.ReadAllText(folder + "evv26CHEX4567891201Error.xml"));
             Assert.Equal(8, Directory.GetFiles(folder).Length);
+
+            // A service that cannot be reached: each document's error text goes to its error file, and the run goes on.
+            var ohneDienst = ProgramRunner.NewFolder();
+            File.WriteAllText(ohneDienst + "docs.xml", "<Docs><Doc><DocNumber>26CHIM4567891201</DocNumber><DocType>taxationDecisionVAT</DocType></Doc>"
+                + "<Doc><DocNumber>26CHIM4567891208</DocNumber><DocType>taxationDecisionVAT</DocType></Doc></Docs>");
+            var args = Args(ohneDienst, "EVVLISTE", "-", "-", "taxationDecisionVAT", "docs.xml", "true");
+            args[0] = "http://127.0.0.1:1/edec/receipt/v1";
+
+            Assert.Empty(ProgramRunner.Run("EvvClient6", args));
+            Assert.True(File.Exists(ohneDienst + "evv26CHIM4567891201Error.xml"));
+            Assert.True(File.Exists(ohneDienst + "evv26CHIM4567891208Error.xml"));
+            Assert.Equal(3, Directory.GetFiles(ohneDienst).Length);
         }
 
         [Fact]
@@ -80,9 +100,14 @@ namespace BackEnd.Tests
             var beleg = Beleg();
             File.WriteAllText(folder + "beleg.xml", beleg);
             File.WriteAllText(folder + "geaendert.xml", beleg.Replace("<documentLanguage>de<", "<documentLanguage>fr<"));
+            File.WriteAllText(folder + "gesperrt.xml", GesperrterBeleg(beleg));
+            var gesperrtArgs = Args(folder, "EVVCHECK", "-", "-", "-", "gesperrt.xml", "true");
+            gesperrtArgs[15] = "gesperrt-ca.cer";
+            gesperrtArgs[16] = "gesperrt-ca.crl";
 
             var boxes = ProgramRunner.Run("EvvClient6", Args(folder, "EVVCHECK", "-", "-", "-", "beleg.xml", "true"));
             boxes.AddRange(ProgramRunner.Run("EvvClient6", Args(folder, "EVVCHECK", "-", "-", "-", "geaendert.xml", "true")));
+            boxes.AddRange(ProgramRunner.Run("EvvClient6", gesperrtArgs));
 
             Assert.Empty(boxes);
             var bericht = File.ReadAllText(folder + "beleg.xml.txt");
@@ -91,6 +116,9 @@ namespace BackEnd.Tests
             Assert.Contains("check certificate: OK", bericht);
             Assert.Contains("check signature: OK", bericht);
             Assert.Contains("check signature: Not OK", File.ReadAllText(folder + "geaendert.xml.txt"));
+            var gesperrt = File.ReadAllText(folder + "gesperrt.xml.txt");
+            Assert.Contains("check certificate: Not OK" + Environment.NewLine + "Certificate revocation", gesperrt);
+            Assert.Contains("check signature: OK", gesperrt);
         }
 
         [Fact]
@@ -106,6 +134,39 @@ namespace BackEnd.Tests
             Assert.StartsWith("Fehler: ", boxes[1]);
             Assert.Contains("- Zertifikatsprüfung nicht angegeben", boxes[1]);
             Assert.Empty(Directory.GetFiles(folder));
+        }
+
+        /// <summary>The receipt with its signer's key certified by a CA of the test's own, whose CRL lists that
+        /// certificate as revoked; the CA's certificate and CRL go to the program folder as gesperrt-ca.cer and .crl.</summary>
+        private static string GesperrterBeleg(string beleg)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(beleg);
+            var token = doc.GetElementsByTagName("wsse:BinarySecurityToken")[0].InnerText;
+            var keys = new RsaKeyPairGenerator();
+            keys.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+            var caKey = keys.GenerateKeyPair();
+            var ca = new X509Name("CN=Test CA");
+            var caSignatur = new Asn1SignatureFactory("SHA256WithRSA", caKey.Private);
+            var zertifikat = new X509V1CertificateGenerator();
+            zertifikat.SetIssuerDN(ca);
+            zertifikat.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            zertifikat.SetNotAfter(DateTime.UtcNow.AddDays(1));
+            zertifikat.SetSubjectDN(ca);
+            zertifikat.SetSerialNumber(BigInteger.One);
+            zertifikat.SetPublicKey(caKey.Public);
+            File.WriteAllBytes(Path.Combine(Application.StartupPath, "gesperrt-ca.cer"), zertifikat.Generate(caSignatur).GetEncoded());
+            zertifikat.SetSubjectDN(new X509Name("CN=Test signer"));
+            zertifikat.SetSerialNumber(BigInteger.Two);
+            zertifikat.SetPublicKey(new X509CertificateParser().ReadCertificate(Convert.FromBase64String(token)).GetPublicKey());
+            var signer = zertifikat.Generate(caSignatur);
+            var crl = new X509V2CrlGenerator();
+            crl.SetIssuerDN(ca);
+            crl.SetThisUpdate(DateTime.UtcNow.AddDays(-1));
+            crl.SetNextUpdate(DateTime.UtcNow.AddDays(1));
+            crl.AddCrlEntry(BigInteger.Two, DateTime.UtcNow.AddHours(-1), CrlReason.KeyCompromise);
+            File.WriteAllBytes(Path.Combine(Application.StartupPath, "gesperrt-ca.crl"), crl.Generate(caSignatur).GetEncoded());
+            return beleg.Replace(token, Convert.ToBase64String(signer.GetEncoded()));
         }
 
         /// <summary>A signed receipt as the service sends it, fetched from the stand-in.</summary>
