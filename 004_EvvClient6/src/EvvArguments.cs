@@ -286,12 +286,11 @@ namespace EvvClient6
             if (!this.AnfrageArt.Equals("Liste"))
             {
                 this.ArgText += "15 - Mit Zertifikatsprüfung = ";
-                if (args.Length > 14 && !args[14].Equals("-"))
+                // bool.TryParse accepts only "true" or "false", ignoring case and surrounding
+                // white space. Any other text is reported like a missing value.
+                if (args.Length > 14 && !args[14].Equals("-") && bool.TryParse(args[14], out bool mitZertifikatspruefung))
                 {
-                    // bool.Parse accepts only "true" or "false", ignoring case and surrounding
-                    // white space. Any other text throws a FormatException out of this method
-                    // instead of adding to the error list.
-                    this.MitZertifikatspruefung = bool.Parse(args[14]);
+                    this.MitZertifikatspruefung = mitZertifikatspruefung;
                     this.ArgText += this.MitZertifikatspruefung.ToString();
                 }
                 else
