@@ -10,13 +10,13 @@ namespace GetZertifikatAblaufDatum
         [STAThread]
         private static void Main(string[] args)
         {
-            // All three arguments are required. Any extra arguments are ignored.
-            if (args != null && args.Length > 2)
+            // All three arguments are required, the third as true or false. Any extra arguments
+            // are ignored.
+            if (args != null && args.Length > 2 && bool.TryParse(args[2], out var showError))
             {
                 // Parameters
                 var certPath = args[0];
                 var certPass = args[1];
-                var showError = bool.Parse(args[2]);
                 var errorMsg = "";
 
                 try
