@@ -1,7 +1,8 @@
 // Stand-in for the UPS ship web service (Ship v1.0, ProcessShipment). It checks the UPSSecurity header, numbers the
 // shipment and its packages (tracking numbers with their check digit), computes the charges from the packages'
 // weights and dimensions, the service and the options, draws a label per package, writes a receipt per package and
-// the international forms when the request asks for them, and keeps the shipments it made for the void service.
+// the international forms when the request asks for them, a form for a package with UPSPremiumCareIndicator (its image
+// only when the forms hold a UPSPremiumCareForm), and keeps the shipments it made for the void service.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -120,7 +121,10 @@ namespace ServiceStandIn
                     new XElement(Ship + "ShippingLabel", Code(Ship + "ImageFormat", format, format),
                         new XElement(Ship + "GraphicImage", Convert.ToBase64String(format == "ZPL" ? Zpl(label) : Picture(label, format)))),
                     Find(request, "ReceiptSpecification") == null ? null : new XElement(Ship + "ShippingReceipt", Code(Ship + "ImageFormat", "HTML", "HTML"),
-                        new XElement(Ship + "GraphicImage", Convert.ToBase64String(Encoding.UTF8.GetBytes("<html><body><pre>" + WebUtility.HtmlEncode(string.Join("\n", label)) + "</pre></body></html>"))))));
+                        new XElement(Ship + "GraphicImage", Convert.ToBase64String(Encoding.UTF8.GetBytes("<html><body><pre>" + WebUtility.HtmlEncode(string.Join("\n", label)) + "</pre></body></html>")))),
+                    Find(p, "UPSPremiumCareIndicator") == null ? null : new XElement(Ship + "Form", new XElement(IF + "Code", "02"), new XElement(IF + "Description", "Package Form"),
+                        Find(options, "UPSPremiumCareForm") == null ? null : new XElement(IF + "Image", Code(IF + "ImageFormat", "PDF", "PDF"), new XElement(IF + "GraphicImage", Convert.ToBase64String(Pdf(new[] { label })))),
+                        new XElement(IF + "FormGroupId", "FG" + tracking[i].Substring(10)))));
             }
 
             // Charges: service base plus the weight rate, 12.5 % fuel surcharge, shipment options

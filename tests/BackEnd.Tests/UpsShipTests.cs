@@ -67,10 +67,13 @@ namespace BackEnd.Tests
         }
 
         // Ships two packages (one with dimensions above its weight and a declared value) with negotiated and FRS rates,
-        // a receipt and a commercial invoice; with keinePakete, the package table is empty.
-        private static List<string> Versand(string ordner, bool keinePakete = false)
+        // a receipt and a commercial invoice; with keinePakete, the package table is empty. mehr (field, value, ...)
+        // sets further import fields or overrides one, paket adds fields to the first package.
+        private static List<string> Versand(string ordner, bool keinePakete = false, string[] mehr = null, string[] paket = null)
         {
-            Tabelle(ordner + "versand.dbf", ImportFelder, new[] {
+            mehr = mehr ?? new string[0];
+            var namen = ImportFelder.Split(' ');
+            Tabelle(ordner + "versand.dbf", ImportFelder + string.Concat(mehr.Where((t, i) => i % 2 == 0 && !namen.Contains(t)).Select(t => " " + t)), mehr.Concat(new[] {
                 "OPT", "nonvalidate", "TRCC", "Sendung 4711", "LSFOCO", "GIF", "RSIFCO", "HTML", "SMDC", "Ersatzteile",
                 "SMSHNA", "Muster AG", "SMSHAN", "Max Muster", "SMSHPHNM", "0441234567", "SMSHSN", "A1B2C3",
                 "SMSHADL1", "Bahnhofstrasse 1", "SMSHADCI", "Zuerich", "SMSHADPC", "8001", "SMSHADCC", "CH",
@@ -80,12 +83,12 @@ namespace BackEnd.Tests
                 "SMFPTYCO", "01", "SMFPAN", "A1B2C3", "SMFPADPC", "8001", "SMFPADCC", "CH", "SMPFSTCO", "11",
                 "SMPFIFFT", "01", "SMPFIFIN", "R-17", "SMPFIFID", "20250612", "SMPFIFRE", "SALE", "SMPFIFTS", "DAP", "SMPFIFCU", "EUR",
                 "SMPFIUCTFC", "Endkunde AG", "SMPFIUCTFI", "Berlin", "SMPFIUCTFO", "DE",
-                "SMPFISCTFC", "Beispiel GmbH", "SMPFISCTFU", "030987654", "SMPFISCTFI", "Berlin", "SMPFISCTFO", "DE" });
+                "SMPFISCTFC", "Beispiel GmbH", "SMPFISCTFU", "030987654", "SMPFISCTFI", "Berlin", "SMPFISCTFO", "DE" }).ToArray());
             Tabelle(ordner + "produkt.dbf", ProduktFelder, new[] {
                 "SMPFIFPDE", "Kugellager 6204", "SMPFIFPUN", "10", "SMPFIFPUC", "PCS", "SMPFIFPUV", "12.50", "SMPFIFPOR", "DE", "SMPFIFPCO", "84821010" });
             Tabelle(ordner + "paket.dbf", PaketFelder, keinePakete ? new string[0][] : new[] {
                 new[] { "SMPAPCO", "02", "SMPAPWUCO", "KGS", "SMPAPWWE", "4.2", "SMPADIUCO", "CM", "SMPADILE", "40", "SMPADIWI", "30", "SMPADIHE", "20",
-                    "SMPAODTCO", "01", "SMPAODTCC", "EUR", "SMPAODTMO", "500" },
+                    "SMPAODTCO", "01", "SMPAODTCC", "EUR", "SMPAODTMO", "500" }.Concat(paket ?? new string[0]).ToArray(),
                 new[] { "SMPAPCO", "02", "SMPAPWUCO", "KGS", "SMPAPWWE", "1.3" } });
             Tabelle(ordner + "versandret.dbf", ExportFelder);
             Tabelle(ordner + "paketret.dbf", PaketExportFelder);
@@ -152,6 +155,74 @@ namespace BackEnd.Tests
             var zeile = Dbf.Read(ordner + "versandret.dbf").Single();
             Assert.Equal("Hard120801A shipment must contain at least one package", zeile["ERRMESS"]);
             Assert.Empty(Dbf.Read(ordner + "paketret.dbf"));
+        }
+
+        // The elements of this name in the request the program saved.
+        private static List<string> Gesendet(string ordner, string name)
+        {
+            return System.Xml.Linq.XDocument.Load(ordner + "ShipmentRequestSend.xml").Descendants().Where(e => e.Name.LocalName == name).Select(e => e.Value).ToList();
+        }
+
+        [Fact]
+        public void ShipOhneKundenbezugSchreibtDieSendung()
+        {
+            var ordner = ProgramRunner.NewFolder();
+            Assert.Empty(Versand(ordner, mehr: new[] { "TRCC", "" }));
+
+            var zeile = Dbf.Read(ordner + "versandret.dbf").Single();
+            Assert.Equal(new[] { "1", "", "6.5", "" }, new[] { "RERSCO", "RERSTRCC", "RESRBWWE", "ERRMESS" }.Select(f => zeile[f]));
+            Assert.Equal(2, Dbf.Read(ordner + "paketret.dbf").Count);
+        }
+
+        [Fact]
+        public void ShipMitEinerCn22ZeileSchreibtDieSendung()
+        {
+            var ordner = ProgramRunner.NewFolder();
+            Assert.Empty(Versand(ordner, mehr: new[] { "SMPFIFCNLS", "6", "SMPFIFCCQ1", "10", "SMPFIFCCD1", "Kugellager", "SMPFIFCCC1", "KGS",
+                "SMPFIFCCW1", "1.2", "SMPFIFCCT1", "125", "SMPFIFCCU1", "EUR", "SMPFIFCCO1", "DE", "SMPFIFCCN1", "84821010", "SMPFIFCCQ2", "", "SMPFIFCCQ3", "" }));
+
+            Assert.Equal("", Dbf.Read(ordner + "versandret.dbf").Single()["ERRMESS"]);
+            Assert.Equal(new[] { "10" }, Gesendet(ordner, "CN22ContentQuantity"));
+        }
+
+        [Fact]
+        public void ShipPaketformularOhneBildSchreibtDieSendung()
+        {
+            var ordner = ProgramRunner.NewFolder();
+            Assert.Empty(Versand(ordner, paket: new[] { "SMPAOUCI", "J" }));
+
+            var zeile = Dbf.Read(ordner + "versandret.dbf").Single();
+            var pakete = Dbf.Read(ordner + "paketret.dbf");
+            Assert.Equal(new[] { "", zeile["RESRSN"] + "FO.PDF" }, new[] { zeile["ERRMESS"], zeile["RESRFOIMFG"] });
+            Assert.Equal(2, pakete.Count);
+            Assert.Equal(new[] { "02", "Package Form", "", "FG" + pakete[0]["RESRPRTN"].Substring(10) },
+                new[] { "RESRPRFOC", "RESRPRFOD", "RESRPRFIG", "RESRPRFFG" }.Select(f => pakete[0][f]));
+        }
+
+        [Fact]
+        public void ShipSendetBewegungsreferenzUndEinzelneOptionen()
+        {
+            var ordner = ProgramRunner.NewFolder();
+            Assert.Empty(Versand(ordner, mehr: new[] { "SMPFIFFT", "", "SMMR", "25DE123456789012A1", "SMPFHFP", "J" }));
+
+            Assert.Equal("", Dbf.Read(ordner + "versandret.dbf").Single()["ERRMESS"]);
+            Assert.Equal(new[] { "25DE123456789012A1" }, Gesendet(ordner, "MovementReferenceNumber"));
+            Assert.Single(Gesendet(ordner, "HoldForPickupIndicator"));
+        }
+
+        [Fact]
+        public void ShipSendetNachnahmeNurMitInkassoart()
+        {
+            var ordner = ProgramRunner.NewFolder();
+            Assert.Empty(Versand(ordner, mehr: new[] { "SMPFILCC", "EUR", "SMPFILMV", "170.00" }));
+            Assert.Equal(new[] { "EUR170.00" }, Gesendet(ordner, "InvoiceLineTotal"));
+            Assert.Empty(Gesendet(ordner, "COD"));
+            Assert.Equal(new[] { "", "28.24" }, new[] { "RESRSCACCO", "RESRSCTOMV" }.Select(f => Dbf.Read(ordner + "versandret.dbf").Single()[f]));
+
+            ordner = ProgramRunner.NewFolder();
+            Assert.Empty(Versand(ordner, mehr: new[] { "SMPFILCC", "EUR", "SMPFILMV", "170.00", "SMPFCOFC", "0" }));
+            Assert.Equal(new[] { "0EUR170.00" }, Gesendet(ordner, "COD"));
+            Assert.Equal("500", Dbf.Read(ordner + "versandret.dbf").Single()["RESRSCACCO"]);
         }
     }
 }

@@ -41,10 +41,10 @@ namespace UpsService.Ship
             }
 
             // COD
-            if (!dbImport.FieldGetStringTrim("SMPFILCC").Equals(string.Empty))
+            if (!dbImport.FieldGetStringTrim("SMPFCOFC").Equals(string.Empty))
             {
-                // COD depends on the same currency field (SMPFILCC) that also triggers
-                // InvoiceLineTotal in GetShipmentType, so one setting drives both.
+                // COD is sent when a COD funds code is given. Its amount is read from the same
+                // fields (SMPFILCC, SMPFILMV) as InvoiceLineTotal in GetShipmentType.
                 CODType eCOD = new CODType();
                 CurrencyMonetaryType eCODAmount = new CurrencyMonetaryType();
                 eCODAmount.CurrencyCode = dbImport.FieldGetStringTrim("SMPFILCC");
@@ -128,11 +128,10 @@ namespace UpsService.Ship
                         CN22ContentType[] eCN22Contents = new CN22ContentType[3];
                         for (int i = 1; i <= 3; i++)
                         {
-                            // A quantity of 0 ends the list, so rows after the first zero are
-                            // ignored. int.Parse throws on a blank or non-numeric quantity in rows
-                            // 2 or 3, and that aborts the whole run into the general catch. Array
-                            // slots after the break stay null.
-                            if (int.Parse(dbImport.FieldGetStringTrim("SMPFIFCCQ" + i)) == 0)
+                            // A blank quantity or a quantity of 0 ends the list, so later rows are
+                            // ignored. Array slots after the break stay null.
+                            if (dbImport.FieldGetStringTrim("SMPFIFCCQ" + i).Equals(string.Empty) ||
+                                int.Parse(dbImport.FieldGetStringTrim("SMPFIFCCQ" + i)) == 0)
                             {
                                 break;
                             }
@@ -554,8 +553,6 @@ namespace UpsService.Ship
             {
                 eComponent.LiftGateForDeliveryIndicator = "";
             }
-            // Options whose trigger is not in the caller's list (for example SMPFROD, SMPFICI,
-            // SMPFEFI) take effect only when one of the listed fields is also set.
             return eComponent;
         }
         #endregion
@@ -993,7 +990,7 @@ namespace UpsService.Ship
             #region MovementReferenceNumber
             if (!dbImport.FieldGetStringTrim("SMMR").Equals(string.Empty))
             {
-                eShipment.MovementReferenceNumber = "";
+                eShipment.MovementReferenceNumber = dbImport.FieldGetStringTrim("SMMR");
             }
             #endregion
 
@@ -1039,7 +1036,7 @@ namespace UpsService.Ship
             #endregion
 
             #region InvoiceLineTotal
-            // The same SMPFILCC field also triggers COD in the service options.
+            // The COD amount in the service options is read from the same fields.
             if (!dbImport.FieldGetStringTrim("SMPFILCC").Equals(string.Empty)) {
                 CurrencyMonetaryType eCurMone = new CurrencyMonetaryType();
                 eCurMone.CurrencyCode = dbImport.FieldGetStringTrim("SMPFILCC");
@@ -1107,16 +1104,24 @@ namespace UpsService.Ship
 
             #region Shipment Service 
             // Service options are built only when one of these trigger fields is set. The list
-            // matches the top-level blocks in getShipmentServiceOptions, except that its plain
-            // flags are absent.
-            if (!dbImport.FieldGetStringTrim("SMPFILCC").Equals(string.Empty) ||
+            // matches the top-level blocks in getShipmentServiceOptions.
+            if (!dbImport.FieldGetStringTrim("SMPFCOFC").Equals(string.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFNONC").Equals(string.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFLDEMAD").Equals(string.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFIFFT").Equals(string.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFDCTY").Equals(string.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFLMCO").Equals(string.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFPNEMA").Equals(string.Empty) ||
-                !dbImport.FieldGetStringTrim("SMPFSDI").Equals(string.Empty)) {
+                !dbImport.FieldGetStringTrim("SMPFSDI").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFROD").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFICI").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFCIR").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFUCN").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFEFI").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFHFP").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFDAU").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFLFP").Equals(string.Empty) ||
+                !dbImport.FieldGetStringTrim("SMPFLFD").Equals(string.Empty)) {
                 
                 // The product table is passed through here because only international forms read
                 // it.
@@ -1473,7 +1478,7 @@ namespace UpsService.Ship
                     }
                 }
                 // TRCC
-                if (serviceResponse.Response.TransactionReference.CustomerContext != null){
+                if (serviceResponse.Response.TransactionReference != null && serviceResponse.Response.TransactionReference.CustomerContext != null){
                     dbExport.FieldputString("RERSTRCC", serviceResponse.Response.TransactionReference.CustomerContext);
                 }
                 
@@ -1780,13 +1785,16 @@ namespace UpsService.Ship
                             }
                             // The extension here is the form code, not the image format, for
                             // example ABCP1FO. followed by the form code.
-                            string eDateiNamePRFG = packType.TrackingNumber + "P" + i.ToString() + "FO." + packType.Form.Code;
-                            dbExportPackage.FieldputString("RESRPRFIG", eDateiNamePRFG);
-                            // Save to File
-                            byte[] eBytesPRFI = System.Convert.FromBase64String(packType.Form.Image.GraphicImage);
-                            FileStream fsPRFI = File.Create(uebergabePfad + eDateiNamePRFG, eBytesPRFI.Length);
-                            fsPRFI.Write(eBytesPRFI, 0, eBytesPRFI.Length);
-                            fsPRFI.Close();
+                            if (packType.Form.Image != null)
+                            {
+                                string eDateiNamePRFG = packType.TrackingNumber + "P" + i.ToString() + "FO." + packType.Form.Code;
+                                dbExportPackage.FieldputString("RESRPRFIG", eDateiNamePRFG);
+                                // Save to File
+                                byte[] eBytesPRFI = System.Convert.FromBase64String(packType.Form.Image.GraphicImage);
+                                FileStream fsPRFI = File.Create(uebergabePfad + eDateiNamePRFG, eBytesPRFI.Length);
+                                fsPRFI.Write(eBytesPRFI, 0, eBytesPRFI.Length);
+                                fsPRFI.Close();
+                            }
                             if (packType.Form.FormGroupId != null)
                             {
                                 dbExportPackage.FieldputString("RESRPRFFG", packType.Form.FormGroupId);
