@@ -1901,9 +1901,8 @@ namespace UpsService.Ship
                 // SoapException caught, print some more information
                 new ErrorHandler(soapEx, uebergabePfad);
                 dbExport.Append();
-                // Detail is read directly, so a fault without a detail element would throw out of
-                // this catch.
-                dbExport.FieldputString("ERRMESS", soapEx.Detail.InnerText);
+                // A fault without a detail element gives its message instead.
+                dbExport.FieldputString("ERRMESS", soapEx.Detail != null ? soapEx.Detail.InnerText : soapEx.Message);
             }
             catch (Exception ex)
             {
