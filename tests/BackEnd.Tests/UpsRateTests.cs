@@ -72,6 +72,21 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void RateServiceOhneRechnungsbetragUndPaketOptionOhneTrockeneis()
+        {
+            // Invoice currency without an amount, and the SPAPOPCI option on a package without dry ice
+            var ordner = Rate(Sendung.Concat(new[] { "SILCC=EUR" }).ToArray(), Lizenz,
+                new[] { Pakete[0].Concat(new[] { "SPAPOPCI=1" }).ToArray(), Pakete[1] });
+
+            var zeile = Assert.Single(Dbf.Read(ordner + "rateret.dbf"));
+            Assert.Equal("", zeile["ERRMESS"]);
+            Assert.Equal("223.16", zeile["RSTCMVA"]);
+            var gesendet = File.ReadAllText(ordner + "RateRequestSend.xml");
+            Assert.DoesNotContain("InvoiceLineTotal", gesendet);
+            Assert.Equal(new[] { "", "DRY ICE" }, Dbf.Read(ordner + "ratepakret.dbf").Select(p => p["RSRPACDE1"]));
+        }
+
+        [Fact]
         public void TimeInTransitSchreibtDienste()
         {
             // Friday pickup from Frankfurt to Zurich
@@ -94,6 +109,30 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void TimeInTransitInlandOhneGewichtUndRechnung()
+        {
+            // Frankfurt -> Berlin needs neither weight nor invoice total
+            var zeile = TimeInTransit("TTSFADCI=Frankfurt", "TTSFADPC=60311", "TTSFADCC=DE", "TTSTADCI=Berlin", "TTSTADPC=10115",
+                "TTSTADCC=DE", "TTPIDA=20250606", "TTTP=1");
+
+            Assert.Equal("1", zeile["RERSC"]);
+            Assert.Equal("", zeile["ERRMESS"]);
+            Assert.Equal("", zeile["RETRILCC"]);
+            Assert.Equal("25", zeile["RETRSS4CO"]);
+            Assert.Equal("20250610", zeile["RETRSS4ARD"]);
+        }
+
+        [Fact]
+        public void TimeInTransitOhneRechnungsbetragSchreibtFehlerZeile()
+        {
+            var zeile = TimeInTransit("TTSFADCI=Frankfurt", "TTSFADPC=60311", "TTSFADCC=DE", "TTSTADCI=Zuerich", "TTSTADPC=8001",
+                "TTSTADCC=CH", "TTPIDA=20250606", "TTSWCO=KGS", "TTSWWE=5", "TTTP=1", "TTILCC=EUR");
+
+            Assert.Equal("Hard270033Shipment weight and invoice line total are required for international shipments.", zeile["ERRMESS"]);
+            Assert.Equal("", zeile["RERSC"]);
+        }
+
+        [Fact]
         public void TimeInTransitSchreibtKandidaten()
         {
             var zeile = TimeInTransit("TTSFADCI=Zuerich", "TTSFADPC=8001", "TTSFADCC=CH", "TTSTADCI=Frankfurt", "TTSTADCC=DE",
@@ -107,11 +146,11 @@ namespace BackEnd.Tests
             Assert.Equal("", zeile["RETRSS1CO"]);
         }
 
-        private static string Rate(string[] sendung, string lizenz)
+        private static string Rate(string[] sendung, string lizenz, string[][] pakete = null)
         {
             var ordner = ProgramRunner.NewFolder();
             Dbf.Create(ordner + "rate.dbf", Felder(RateImport), Zeile(RateImport, sendung));
-            Dbf.Create(ordner + "ratepak.dbf", Felder(PaketImport), Pakete.Select(p => Zeile(PaketImport, p)).ToArray());
+            Dbf.Create(ordner + "ratepak.dbf", Felder(PaketImport), (pakete ?? Pakete).Select(p => Zeile(PaketImport, p)).ToArray());
             Dbf.Create(ordner + "rateret.dbf", Felder(RateExport));
             Dbf.Create(ordner + "ratepakret.dbf", Felder(PaketExport));
 

@@ -698,8 +698,9 @@ namespace UpsService.Rate
 
             // The invoice total is sent only with a currency code and a nonzero amount. SILMV is
             // parsed with the current culture, so "0.00" parses to zero and the element is left
-            // out.
+            // out, as it is when SILMV is blank.
             if (!Inob.FieldGetStringTrim("SILCC").Equals(string.Empty) &&
+                !Inob.FieldGetStringTrim("SILMV").Equals(string.Empty) &&
                 Convert.ToDecimal(Inob.FieldGetStringTrim("SILMV")) != 0)
             {
                 RateWebService.InvoiceLineTotalType SIL = new RateWebService.InvoiceLineTotalType();
@@ -1074,11 +1075,12 @@ namespace UpsService.Rate
             catch (SoapException ex)
             {
                 // For a SOAP fault, the detail element text is stored, because the carrier's error
-                // description is sent there rather than in the exception message. ErrorHandler is
-                // created only for the work its constructor does; the instance is not kept.
+                // description is sent there rather than in the exception message; a fault without
+                // detail stores its message. ErrorHandler is created only for the work its
+                // constructor does; the instance is not kept.
                 new ErrorHandler(ex, uebergabePfad);
                 Outob.Append();
-                Outob.FieldputString("ERRMESS", ex.Detail.InnerText);
+                Outob.FieldputString("ERRMESS", ex.Detail != null ? ex.Detail.InnerText : ex.Message);
             }
             catch (Exception ex)
             {
@@ -1096,6 +1098,7 @@ namespace UpsService.Rate
 
             Inob.Close();
             Db.Close();
+            Splash.Close();
         }
 
         #endregion Konstruktor

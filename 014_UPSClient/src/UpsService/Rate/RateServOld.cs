@@ -431,7 +431,7 @@ namespace UpsService.Rate
         }
 
         // Dry Ice
-        if (!(adsIm.FieldGetStringTrim("SPAPOPCI"+i.ToString()).Equals(String.Empty)))
+        if (!(adsIm.FieldGetStringTrim("SPAPODWW"+i.ToString()).Equals(String.Empty)))
         {
           reSeOpm = true;
           UpsService.RateWebService.DryIceType rePacSeOpDrIcTy = new UpsService.RateWebService.DryIceType();
@@ -691,6 +691,7 @@ namespace UpsService.Rate
 
       // Invoice Line
       if (!(adsIm.FieldGetStringTrim("SILCC").Equals(String.Empty)) &&
+          !(adsIm.FieldGetStringTrim("SILMV").Equals(String.Empty)) &&
           !(Convert.ToDecimal(adsIm.FieldGetStringTrim("SILMV")) == new Decimal(0, 0, 0, false, 2)))
       {
         UpsService.RateWebService.InvoiceLineTotalType reInLoTy = new UpsService.RateWebService.InvoiceLineTotalType();
@@ -795,17 +796,20 @@ namespace UpsService.Rate
         // y is the 1-based field suffix shared by the repeating groups below. It is reset before
         // each group and capped at nine entries.
         int y = 1;
-        foreach(UpsService.RateWebService.RatedShipmentInfoType reRasa in reRass.RatedShipmentAlert)
+        if (reRass.RatedShipmentAlert != null)
         {
-          adsOut.FieldputString("RSRACO" + y.ToString(), reRasa.Code);
-          if (reRasa.Description != null)
+          foreach(UpsService.RateWebService.RatedShipmentInfoType reRasa in reRass.RatedShipmentAlert)
           {
-            adsOut.FieldputString("RSRADE" + y.ToString(), reRasa.Description);
-          }
-          y++;
-          if (y > 9)
-          {
-            break;
+            adsOut.FieldputString("RSRACO" + y.ToString(), reRasa.Code);
+            if (reRasa.Description != null)
+            {
+              adsOut.FieldputString("RSRADE" + y.ToString(), reRasa.Description);
+            }
+            y++;
+            if (y > 9)
+            {
+              break;
+            }
           }
         }
         // Billing weight and transportation charges are copied without null checks, so a response
@@ -1049,12 +1053,13 @@ namespace UpsService.Rate
       catch (System.Web.Services.Protocols.SoapException ex)
       {
         // For a SOAP fault the fault detail text is stored rather than the exception message,
-        // since the detail holds the service's error description.
+        // since the detail holds the service's error description; a fault without detail stores
+        // its message.
         new ErrorHandler(ex, uebergabePfad);
         // Any fields already written to a successful row stay in that row, and the error goes into
         // a newly appended row.
         adsOut.Append();
-        adsOut.FieldputString("ERRMESS", ex.Detail.InnerText);
+        adsOut.FieldputString("ERRMESS", ex.Detail != null ? ex.Detail.InnerText : ex.Message);
       }
       catch (Exception ex)
       {
@@ -1071,6 +1076,7 @@ namespace UpsService.Rate
 
       adsIm.Close();
       adsCon.Close();
+      splashFenster.Close();
     }
   }
 }

@@ -101,9 +101,11 @@ namespace UpsService.TimeInTransit
                 request.ShipmentWeight = shipmentWeight;
             }
             request.TotalPackagesInShipment = impTtin.FieldGetStringTrim("TTTP");
-            // Needs both a currency and a non-zero amount. The amount column must parse as a
-            // decimal, otherwise Convert throws before the call and the error lands in ERRMESS.
+            // Needs both a currency and a non-zero amount; a blank amount leaves the element out.
+            // Any other amount must parse as a decimal, otherwise Convert throws before the try,
+            // and no ERRMESS row is written.
             if (!impTtin.FieldGetStringTrim("TTILCC").Equals(string.Empty) &&
+                !impTtin.FieldGetStringTrim("TTILMV").Equals(string.Empty) &&
                 Convert.ToDecimal(impTtin.FieldGetStringTrim("TTILMV")) != 0)
             {
                 InvoiceLineTotalType line = new InvoiceLineTotalType();
@@ -213,14 +215,21 @@ namespace UpsService.TimeInTransit
                         expTtin.FieldputString("RETRSTPO", resTtin.ShipTo.Address.PostalCode);
                     }
                     expTtin.FieldputString("RETRPD", resTtin.PickupDate);
-                    expTtin.FieldputString("RETRSWCO", resTtin.ShipmentWeight.UnitOfMeasurement.Code);
-                    if (resTtin.ShipmentWeight.UnitOfMeasurement.Description != null)
+                    // Weight and invoice total come back only when the request held them.
+                    if (resTtin.ShipmentWeight != null)
                     {
-                        expTtin.FieldputString("RETRSWDE", resTtin.ShipmentWeight.UnitOfMeasurement.Description);
+                        expTtin.FieldputString("RETRSWCO", resTtin.ShipmentWeight.UnitOfMeasurement.Code);
+                        if (resTtin.ShipmentWeight.UnitOfMeasurement.Description != null)
+                        {
+                            expTtin.FieldputString("RETRSWDE", resTtin.ShipmentWeight.UnitOfMeasurement.Description);
+                        }
+                        expTtin.FieldputString("RETRSWWE", resTtin.ShipmentWeight.Weight);
                     }
-                    expTtin.FieldputString("RETRSWWE", resTtin.ShipmentWeight.Weight);
-                    expTtin.FieldputString("RETRILCC", resTtin.InvoiceLineTotal.CurrencyCode);
-                    expTtin.FieldputString("RETRILMV", resTtin.InvoiceLineTotal.MonetaryValue);
+                    if (resTtin.InvoiceLineTotal != null)
+                    {
+                        expTtin.FieldputString("RETRILCC", resTtin.InvoiceLineTotal.CurrencyCode);
+                        expTtin.FieldputString("RETRILMV", resTtin.InvoiceLineTotal.MonetaryValue);
+                    }
                     if (resTtin.BillType != null)
                     {
                         expTtin.FieldputString("RETRBT", resTtin.BillType);
@@ -341,10 +350,10 @@ namespace UpsService.TimeInTransit
             catch (System.Web.Services.Protocols.SoapException soe)
             {
                 // Logs the fault first; the appended row then gives the caller the fault detail
-                // text instead of results.
+                // text (the fault message when it has no detail) instead of results.
                 new ErrorHandler(soe, uebergabePfad);
                 expTtin.Append();
-                expTtin.FieldputString("ERRMESS", soe.Detail.InnerText);
+                expTtin.FieldputString("ERRMESS", soe.Detail != null ? soe.Detail.InnerText : soe.Message);
             }
             catch (Exception e)
             {
@@ -361,6 +370,7 @@ namespace UpsService.TimeInTransit
             //Connection schließen
             conn.Close();
             //------------------------------
+            volleSeite.Close();
         }
     }
 }
