@@ -108,6 +108,20 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ZweiterLaufImSelbenOrdner()
+        {
+            // Each run writes its request and reply copies again into the same transfer folder
+            var ordner = ProgramRunner.NewFolder();
+            Abholauftrag(ordner, "A12345");
+            var prn = Abholauftrag(ordner, "A12345");
+            Assert.Matches("^29[0-9A-F]{9}$", prn);
+            Storno(ordner, prn);
+            Assert.Equal("005", Dbf.Read(ordner + "stornoret.dbf").Single()["REGWSC"]);
+            Storno(ordner, prn);
+            Assert.Equal("Hard9510113The Pickup Request Number " + prn + " is not found", Dbf.Read(ordner + "stornoret.dbf").Single()["ERRMESS"]);
+        }
+
+        [Fact]
         public void PendingStatusListetDieErzeugtePrn()
         {
             var ordner = ProgramRunner.NewFolder();

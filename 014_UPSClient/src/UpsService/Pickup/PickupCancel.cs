@@ -79,10 +79,12 @@ namespace UpsService.Pickup {
                 // fails.
                 XmlWriter xmlWriter = XmlWriter.Create(uebergabePfad + "PickupCancelRequestSend.xml");
                 xmlRequest.Serialize(xmlWriter, request);
+                xmlWriter.Close();
                 response = service.ProcessPickupCancel(request);
                 XmlSerializer xmlResponse = new XmlSerializer(typeof(PickupCancelResponse));
                 xmlWriter = XmlWriter.Create(uebergabePfad + "PickupCancelRequestReturn.xml");
                 xmlResponse.Serialize(xmlWriter, response);
+                xmlWriter.Close();
 
                 // A null response leaves the export table without a new record.
                 if (response != null) {
@@ -124,7 +126,7 @@ namespace UpsService.Pickup {
             } catch (SoapException se) {
                 new CyvavoLib.ErrorHandler(se, uebergabePfad);
                 exportDatenbank.Append();
-                exportDatenbank.FieldputString("ERRMESS", se.Detail.InnerText);
+                exportDatenbank.FieldputString("ERRMESS", se.Detail != null ? se.Detail.InnerText : se.Message);
             } catch (Exception e) {
                 new CyvavoLib.ErrorHandler(e, uebergabePfad);
                 exportDatenbank.Append();
@@ -135,6 +137,7 @@ namespace UpsService.Pickup {
             exportDatenbank.Close();
             importDatenbank.Close();
             con.Close();
+            splashFenster.Close();
         }
     }
 }

@@ -266,6 +266,7 @@ namespace UpsService.Pickup {
                     chargeCard.SecurityCode = "***";
                 }
                 xmlRequest.Serialize(xmlWriter, request);
+                xmlWriter.Close();
                 // The real values must be put back before the call below, because the same request
                 // object is sent to the service.
                 if (chargeCard != null) {
@@ -278,6 +279,7 @@ namespace UpsService.Pickup {
                     XmlSerializer xmlResponse = new XmlSerializer(typeof(PickupCreationResponse));
                     xmlWriter = XmlWriter.Create(uebergabePfad + "PickupCreationRequestReturn.xml");
                     xmlResponse.Serialize(xmlWriter, response);
+                    xmlWriter.Close();
 
                     exportDatenbank.Append();
                     // Status, alerts and context are written only when the Response header is
@@ -327,10 +329,10 @@ namespace UpsService.Pickup {
                             exportDatenbank.FieldputString("RRCC", response.RateResult.CurrencyCode);
                         }
                         if (response.RateResult.ChargeDetail != null && response.RateResult.ChargeDetail.Length > 0) {
-                            // Unlike alerts, charge lines are not capped. Each line i goes to
-                            // RRCDCC/RRCDCD/RRCDCA/RRCDTA with suffix i+1, so the export table
-                            // needs a field set for every returned line.
-                            for (int i = 0; i < response.RateResult.ChargeDetail.Length; i++) {
+                            // Each line i goes to RRCDCC/RRCDCD/RRCDCA/RRCDTA with suffix i+1, as
+                            // long as the export table has that RRCDCC field; further lines are
+                            // dropped.
+                            for (int i = 0; i < response.RateResult.ChargeDetail.Length && exportDatenbank.FieldNumber("RRCDCC" + (i + 1)) > 0; i++) {
                                 if (response.RateResult.ChargeDetail[i].ChargeCode != null) {
                                     exportDatenbank.FieldputString("RRCDCC" + (i + 1), response.RateResult.ChargeDetail[i].ChargeCode);
                                 }
@@ -356,7 +358,7 @@ namespace UpsService.Pickup {
             } catch (SoapException se) {
                 new CyvavoLib.ErrorHandler(se, uebergabePfad);
                 exportDatenbank.Append();
-                exportDatenbank.FieldputString("ERRMESS", se.Detail.InnerText);
+                exportDatenbank.FieldputString("ERRMESS", se.Detail != null ? se.Detail.InnerText : se.Message);
             } catch (Exception e) {
                 new CyvavoLib.ErrorHandler(e, uebergabePfad);
                 exportDatenbank.Append();
@@ -366,6 +368,7 @@ namespace UpsService.Pickup {
             exportDatenbank.Close();
             importDatenbank.Close();
             con.Close();
+            splashFenster.Close();
         }
     }
 }

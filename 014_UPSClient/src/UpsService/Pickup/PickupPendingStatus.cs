@@ -189,8 +189,8 @@ namespace UpsService.Pickup
                 // error row from a result row by that field alone.
                 exportObj.Append();
                 // For SOAP faults the fault detail text is stored instead of the exception
-                // message.
-                exportObj.FieldputString("ERRMESS", e.Detail.InnerText);
+                // message, which is stored only when the fault has no detail.
+                exportObj.FieldputString("ERRMESS", e.Detail != null ? e.Detail.InnerText : e.Message);
             }
             catch (Exception e)
             {
@@ -207,6 +207,7 @@ namespace UpsService.Pickup
             importObj.Close();
 
             connection.Close();
+            sf.Close();
         }
     }
 }

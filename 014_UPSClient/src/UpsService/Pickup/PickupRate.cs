@@ -192,10 +192,10 @@ namespace UpsService.Pickup
 
                         if (response.RateResult.ChargeDetail != null && response.RateResult.ChargeDetail.Length > 0)
                         {
-                            // Every charge detail is written with no upper bound, so the export
-                            // table needs RRCDCC, RRCDCD, RRCDCA and RRCDTA fields for as many
-                            // entries as the service returns.
-                            for (int i = 0; i < response.RateResult.ChargeDetail.Length; i++)
+                            // Charge details are written as long as the export table has an
+                            // RRCDCC field for them (with RRCDCD, RRCDCA and RRCDTA); further
+                            // entries are dropped.
+                            for (int i = 0; i < response.RateResult.ChargeDetail.Length && exportObj.FieldNumber("RRCDCC" + (i + 1)) > 0; i++)
                             {
                                 if (response.RateResult.ChargeDetail[i].ChargeCode != null)
                                     exportObj.FieldputString("RRCDCC" + (i + 1), response.RateResult.ChargeDetail[i].ChargeCode);
@@ -226,8 +226,8 @@ namespace UpsService.Pickup
                 // apart from a result row.
                 exportObj.Append();
                 // For SOAP faults the fault detail text is stored rather than the exception
-                // message.
-                exportObj.FieldputString("ERRMESS", e.Detail.InnerText);
+                // message, which is stored only when the fault has no detail.
+                exportObj.FieldputString("ERRMESS", e.Detail != null ? e.Detail.InnerText : e.Message);
             }
             catch (Exception e)
             {
@@ -244,6 +244,7 @@ namespace UpsService.Pickup
             importObj.Close();
 
             connection.Close();
+            sf.Close();
         }
     }
 }
