@@ -113,10 +113,11 @@ namespace UpsService.VoidShip
             }
             catch (System.Web.Services.Protocols.SoapException soe)
             {
-                // The fault is logged and its detail text stored in a newly appended export row.
+                // The fault is logged and its detail text (its message when it has no detail) stored
+                // in a newly appended export row.
                 new ErrorHandler(soe, uebergabePfad);
                 exp.Append();
-                exp.FieldputString("ERRMESS", soe.Detail.InnerText);
+                exp.FieldputString("ERRMESS", soe.Detail != null ? soe.Detail.InnerText : soe.Message);
             }
             catch (Exception e)
             {
@@ -134,6 +135,7 @@ namespace UpsService.VoidShip
             //Connection schließen
             conn.Close();
             //------------------------------
+            volleSeite.Close();
         }
     }
 }
