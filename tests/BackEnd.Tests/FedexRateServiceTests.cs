@@ -78,6 +78,23 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void SendetVersicherungswertDerSendungUndZahlungsartDerZoelle()
+        {
+            var werte = Sendung();
+            werte.Add("INS_AMOUNT", 700);
+            werte.Add("INS_CURR", "EUR");
+            var pfad = Uebergabe(werte);
+
+            ProgramRunner.Run("FedexRateService", "rateueb.dbf", "rateret.dbf", pfad, pfad, "RATESERVICE", StandIn.Url + "fedex/rate");
+
+            Assert.Contains("<PaymentType>SENDER</PaymentType>", File.ReadAllText(pfad + "sendRateV28.xml"));
+            var zeile = Assert.Single(Dbf.Read(pfad + "rateret.dbf"));
+            // insured value 1 % of 700.00 + 300.00, clearance 2.30 and 19 % tax 52.14
+            Assert.Equal("64.44", zeile["SURCHOTHER"]);
+            Assert.Equal("326.56", zeile["FEDCHARGE"]);
+        }
+
+        [Fact]
         public void SchreibtFehlerzeileOhneZugangsdaten()
         {
             var werte = Sendung();
