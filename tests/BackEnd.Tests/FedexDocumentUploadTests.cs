@@ -56,6 +56,21 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ZweiterLaufImSelbenOrdnerSchreibtDateienUndZeileNeu()
+        {
+            var ordner = Ordner("rechnung.txt");
+            File.WriteAllText(ordner + "rechnung.txt", "Handelsrechnung RE-2");
+            Run(ordner);
+            Run(ordner);
+
+            var zeilen = Dbf.Read(ordner + "rueck.dbf");
+            Assert.Equal(2, zeilen.Count);
+            Assert.All(zeilen, zeile => Assert.Equal("S", zeile["ERRORLEVEL"]));
+            Assert.Contains("<CustomerReference>REF-1</CustomerReference>", File.ReadAllText(ordner + "sendDocument.xml"));
+            Assert.Contains(zeilen[1]["DOCID1"], File.ReadAllText(ordner + "ReturnDocument.xml"));
+        }
+
+        [Fact]
         public void OhneVorhandenesDokumentSchreibtFehlerzeile()
         {
             var ordner = Ordner("fehlt.pdf");

@@ -101,6 +101,7 @@ namespace FedexDocumentUploadService
                                 WebAuthenticationCredential userCredential = request.WebAuthenticationDetail.UserCredential;
                                 request.WebAuthenticationDetail.UserCredential = null;
                                 swRequest.Serialize(xwRequest, request);
+                                xwRequest.Close();
                                 request.WebAuthenticationDetail.UserCredential = userCredential;
 
                                 var responseDocument = uploadDocumentService.uploadDocuments(request);
@@ -116,6 +117,7 @@ namespace FedexDocumentUploadService
                                 // present.
                                 xwRequest = XmlWriter.Create(cPath + "ReturnDocument.xml");
                                 swReturn.Serialize(xwRequest, responseDocument);
+                                xwRequest.Close();
 
                                 if (File.Exists(cPath + cReturnFile))
                                 {
@@ -232,13 +234,14 @@ namespace FedexDocumentUploadService
                 catch (System.Web.Services.Protocols.SoapException e)
                 {
                     // A SOAP fault still writes to the return table. RETWERT receives the fault
-                    // detail text rather than the full exception.
+                    // detail text (the fault message when there is no detail) rather than the full
+                    // exception.
                     new ErrorHandler(e, cPath);
                     oDb = new CyvavoLib.AdsDbServer(cReturnFile, ADSconnection);
                     if (oDb.IsUsed == true)
                     {
                         oDb.Append();
-                        oDb.FieldputString("RETWERT", e.Detail.InnerText);
+                        oDb.FieldputString("RETWERT", e.Detail != null ? e.Detail.InnerText : e.Message);
                         oDb.Close();
                     }
                 }
