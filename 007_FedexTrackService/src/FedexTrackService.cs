@@ -130,13 +130,13 @@ namespace FedexTrackService
                 {
                     // Any exception ends processing of all remaining records, not just the current
                     // one. The handler reopens the return table and appends a single row that
-                    // holds the SOAP fault detail text.
+                    // holds the SOAP fault detail text, or the fault message when it has no detail.
                     new ErrorHandler(ex, cPath);
                     oDbFedReturn = new AdsDbServer(cReturnFile, oAdsConnection);
                     if (oDbFedReturn.IsUsed)
                     {
                         oDbFedReturn.Append();
-                        oDbFedReturn.FieldputString("RETWERT1", ex.Detail.InnerText);
+                        oDbFedReturn.FieldputString("RETWERT1", ex.Detail != null ? ex.Detail.InnerText : ex.Message);
                         oDbFedReturn.Close();
                     }
                 }
@@ -905,7 +905,7 @@ namespace FedexTrackService
 
                         oDbFedReturn.FieldputString("RETWERT1", wert);
 
-                        if (reply.TransactionDetail.CustomerTransactionId != null)
+                        if ((reply.TransactionDetail != null) && (reply.TransactionDetail.CustomerTransactionId != null))
                             oDbFedReturn.FieldputString("TRANSID", reply.TransactionDetail.CustomerTransactionId);
 
                     }
