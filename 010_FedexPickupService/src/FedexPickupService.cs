@@ -155,7 +155,7 @@ namespace FedexPickupService
                                                 oRet.FieldputString("RETWERT1", cNotifications);
                                             }
 
-                                            if (oReply.TransactionDetail.CustomerTransactionId != null)
+                                            if (oReply.TransactionDetail != null && oReply.TransactionDetail.CustomerTransactionId != null)
                                             {
                                                 oRet.FieldputString("TRANSID", oReply.TransactionDetail.CustomerTransactionId);
                                             }
@@ -324,13 +324,13 @@ namespace FedexPickupService
                 {
                     // Receives the data path as well as the exception.
                     new ErrorHandler(e, cPath);
-                    // Puts the fault detail text into RETWERT1, so the caller finds the failure in
-                    // the same table as a normal reply.
+                    // Puts the fault detail text (the fault message when there is no detail) into
+                    // RETWERT1, so the caller finds the failure in the same table as a normal reply.
                     oRet = new AdsDbServer(cReturnFile, oConn);
                     if (oRet.IsUsed)
                     {
                         oRet.Append();
-                        oRet.FieldputString("RETWERT1", e.Detail.InnerText);
+                        oRet.FieldputString("RETWERT1", e.Detail != null ? e.Detail.InnerText : e.Message);
                         oRet.Close();
                     }
                 }
@@ -348,6 +348,7 @@ namespace FedexPickupService
                         oRet.Close();
                     }
                 }
+                oConn.Close();
             }
         }
 
