@@ -191,9 +191,8 @@ namespace FedexRateService
                                                                                             RateType.ToString());
 
                                                             // The currency is only copied when both the charge
-                                                            // and its currency are present. BASECHARGE on the
-                                                            // next statement, however, dereferences
-                                                            // TotalBaseCharge without a check.
+                                                            // and its currency are present, BASECHARGE when the
+                                                            // charge is present.
                                                             if (ratedShipmentDetail.ShipmentRateDetail.TotalBaseCharge !=
                                                                 null)
                                                             {
@@ -202,11 +201,11 @@ namespace FedexRateService
                                                                     oDbFedReturn.FieldputString("CURRENCY", ratedShipmentDetail.ShipmentRateDetail.TotalBaseCharge.Currency);
 
                                                                 }
+                                                                oDbFedReturn.FieldputDecimal("BASECHARGE",
+                                                                                             ratedShipmentDetail
+                                                                                                 .ShipmentRateDetail.
+                                                                                                 TotalBaseCharge.Amount);
                                                             }
-                                                            oDbFedReturn.FieldputDecimal("BASECHARGE",
-                                                                                         ratedShipmentDetail
-                                                                                             .ShipmentRateDetail.
-                                                                                             TotalBaseCharge.Amount);
                                                             // The remaining totals are optional in the reply.
                                                             // Each field is written only when its value is
                                                             // present, so absent totals keep whatever the
@@ -263,7 +262,7 @@ namespace FedexRateService
                                                             foreach (
                                                                 Surcharge surcharge in
                                                                     ratedShipmentDetail.ShipmentRateDetail.
-                                                                        Surcharges)
+                                                                        Surcharges ?? new Surcharge[0])
                                                             {
                                                                 if (surcharge.SurchargeType.Equals
                                                                     (SurchargeType.FUEL))
@@ -279,18 +278,20 @@ namespace FedexRateService
                                                             // SURCHOTHER is derived as net charge minus net
                                                             // freight minus fuel. Example: a net charge of
                                                             // 120.00, net freight of 100.00 and fuel of 8.00
-                                                            // give 12.00. This line reads TotalNetFedExCharge
-                                                            // and TotalNetFreight without the null checks used
-                                                            // above, so a reply lacking either throws here and
-                                                            // ends in the general catch.
-                                                            oDbFedReturn.FieldputDecimal("SURCHOTHER",
-                                                                                         ratedShipmentDetail
-                                                                                             .ShipmentRateDetail.
-                                                                                             TotalNetFedExCharge.Amount -
-                                                                                         ratedShipmentDetail
-                                                                                             .ShipmentRateDetail.
-                                                                                             TotalNetFreight.Amount -
-                                                                                         cFuel);
+                                                            // give 12.00. It is written only when the reply
+                                                            // holds both TotalNetFedExCharge and TotalNetFreight.
+                                                            if ((ratedShipmentDetail.ShipmentRateDetail.TotalNetFedExCharge != null)
+                                                                && (ratedShipmentDetail.ShipmentRateDetail.TotalNetFreight != null))
+                                                            {
+                                                                oDbFedReturn.FieldputDecimal("SURCHOTHER",
+                                                                                             ratedShipmentDetail
+                                                                                                 .ShipmentRateDetail.
+                                                                                                 TotalNetFedExCharge.Amount -
+                                                                                             ratedShipmentDetail
+                                                                                                 .ShipmentRateDetail.
+                                                                                                 TotalNetFreight.Amount -
+                                                                                             cFuel);
+                                                            }
                                                          }
                                                     }
                                                 }
@@ -346,10 +347,10 @@ namespace FedexRateService
                     if (oDbFedReturn.IsUsed)
                     {
                         oDbFedReturn.Append();
-                        // The SOAP fault detail is stored as the message, and FILE is marked so
-                        // the caller can tell that this row comes from an exception rather than
-                        // from a rate reply.
-                        oDbFedReturn.FieldputString("RETWERT1", e.Detail.InnerText);
+                        // The SOAP fault detail (the fault message when there is no detail) is
+                        // stored as the message, and FILE is marked so the caller can tell that
+                        // this row comes from an exception rather than from a rate reply.
+                        oDbFedReturn.FieldputString("RETWERT1", e.Detail != null ? e.Detail.InnerText : e.Message);
                         oDbFedReturn.FieldputString("FILE", "TEST");
                         oDbFedReturn.Close();
                     }
@@ -822,10 +823,7 @@ namespace FedexRateService
             }
             if (oDb.FieldGetBool("SSRCOD"))
             {
-                if (oDb.FieldGetInt("SSREMRECCO") > 0)
-                {
-                    cPayInfo++;
-                }
+                cPayInfo++;
             }
             if (oDb.FieldGetBool("SSRBROKER"))
             {
@@ -837,8 +835,7 @@ namespace FedexRateService
                 ShipmentSpecialServicesRequested ssServ = new ShipmentSpecialServicesRequested();
                 // The array is sized by the first counting pass, so the conditions in the second
                 // pass must match the first exactly, or an index goes out of range or a slot is
-                // left at its default. COD depends on SSREMRECCO here as well, mirroring the
-                // count.
+                // left at its default.
                 ShipmentSpecialServiceType[] servSer = new ShipmentSpecialServiceType[cPayInfo];
                 // The counter is reused as the write position for the second pass, starting again
                 // from zero.
@@ -948,11 +945,8 @@ namespace FedexRateService
                 }
                 if (oDb.FieldGetBool("SSRCOD"))
                 {
-                    if (oDb.FieldGetInt("SSREMRECCO") > 0)
-                    {
-                        cPayInfo++;
-                        servSer[cPayInfo - 1] = ShipmentSpecialServiceType.COD;
-                    }
+                    cPayInfo++;
+                    servSer[cPayInfo - 1] = ShipmentSpecialServiceType.COD;
                 }
                 if (oDb.FieldGetBool("SSRBROKER"))
                 {
