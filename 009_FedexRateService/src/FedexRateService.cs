@@ -339,14 +339,14 @@ namespace FedexRateService
                 catch (System.Web.Services.Protocols.SoapException e)
                 {
                     new ErrorHandler(e, cPath);
-                    // On a SOAP fault, the fault detail text goes into the return table so the
-                    // caller gets a row even though no reply was parsed. FILE is set to the fixed
-                    // marker "TEST".
+                    // On a SOAP fault, the fault detail text (the fault message when there is no
+                    // detail) goes into the return table so the caller gets a row even though no
+                    // reply was parsed. FILE is set to the fixed marker "TEST".
                     AdsDbServer dbRsult = new AdsDbServer(cReturnFile, oAdsConnection);
                     if (dbRsult.IsUsed)
                     {
                         dbRsult.Append();
-                        dbRsult.FieldputString("RETWERT1", e.Detail.InnerText);
+                        dbRsult.FieldputString("RETWERT1", e.Detail != null ? e.Detail.InnerText : e.Message);
                         dbRsult.FieldputString("FILE", "TEST");
                         dbRsult.Close();
                     }
@@ -804,7 +804,7 @@ namespace FedexRateService
 
             // Sendungsspezifische Services
             if (oDb.FieldGetBool("SSREMAIL") && oDb.FieldGetInt("SSREMRECCO") > 0 ||
-                oDb.FieldGetBool("SSRCOD") && oDb.FieldGetInt("SSREMRECCO") > 0 ||
+                oDb.FieldGetBool("SSRCOD") ||
                 oDb.FieldGetBool("SSRBROKER") || oDb.FieldGetDecimal("SSRDIVALUE") > 0)
             {
                 ShipmentSpecialServicesRequested oShipmentSpecialServicesRequested = new ShipmentSpecialServicesRequested();
@@ -980,7 +980,7 @@ namespace FedexRateService
 
 
                 // Cash on delivery
-                if (oDb.FieldGetBool("SSRCOD") && oDb.FieldGetInt("SSREMRECCO") > 0)
+                if (oDb.FieldGetBool("SSRCOD"))
                 {
                     SpecialServiceTypesList.Add("COD");
                 }

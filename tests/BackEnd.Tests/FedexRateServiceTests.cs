@@ -95,6 +95,19 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void FordertNachnahmeOhneEmailEmpfaengerAn()
+        {
+            var werte = Sendung();
+            werte.Add("SSRCOD", true);
+            var pfad = Uebergabe(werte);
+
+            ProgramRunner.Run("FedexRateService", "rateueb.dbf", "rateret.dbf", pfad, pfad, "RATESERVICE", StandIn.Url + "fedex/rate");
+
+            Assert.Contains("<SpecialServiceTypes>COD</SpecialServiceTypes>", File.ReadAllText(pfad + "sendRateV28.xml"));
+            Assert.Equal("S", Assert.Single(Dbf.Read(pfad + "rateret.dbf"))["ERRORLEVEL"]);
+        }
+
+        [Fact]
         public void SchreibtFehlerzeileOhneZugangsdaten()
         {
             var werte = Sendung();
