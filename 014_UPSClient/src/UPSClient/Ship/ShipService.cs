@@ -470,7 +470,7 @@ namespace UPSClient.Ship
                 shipmentServiceOptions.SaturdayDeliveryIndicator = "";
             }
 
-            if (!dbImport.FieldGetStringTrim("SMPFILCC").Equals(String.Empty))
+            if (!dbImport.FieldGetStringTrim("SMPFCOFC").Equals(String.Empty))
             {
                 CODType cod = new CODType();
 
@@ -1649,7 +1649,7 @@ namespace UPSClient.Ship
              #endregion Service
 
              // InvoiceLineTotal reads the same SMPFILCC/SMPFILMV fields that
-             // getShipmentServiceOptions uses for the COD amount. A non-empty SMPFILCC fills both.
+             // getShipmentServiceOptions uses for the COD amount, which is sent only with SMPFCOFC.
              if (!dbImport.FieldGetStringTrim("SMPFILCC").Equals(String.Empty))
              {
                  CurrencyMonetaryType cmt = new CurrencyMonetaryType();
@@ -1692,7 +1692,7 @@ namespace UPSClient.Ship
              // These fields are the only ones that decide whether the service options are
              // built at all. A new option read inside getShipmentServiceOptions also needs a test
              // here, or it will never reach the request.
-             if (!dbImport.FieldGetStringTrim("SMPFILCC").Equals(String.Empty) ||
+             if (!dbImport.FieldGetStringTrim("SMPFCOFC").Equals(String.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFNONC").Equals(String.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFLDEMAD").Equals(String.Empty) ||
                 !dbImport.FieldGetStringTrim("SMPFIFFT").Equals(String.Empty) ||
