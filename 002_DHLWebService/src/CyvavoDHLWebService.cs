@@ -424,19 +424,20 @@ namespace DHLWebService
             shipmentDocumentRetrieveReqMSGBD BD = new shipmentDocumentRetrieveReqMSGBD();
             //sets shipment info
             int numOfAWB = 0;
-            // AWBNR1 to AWBNR10 are counted, but the array is filled from AWBNR1 upward. Numbers
-            // therefore have to be filled without gaps; with AWBNR1 empty and AWBNR2 set, an empty
-            // Id is sent and AWBNR2 is lost.
+            // AWBNR1 to AWBNR10 are counted, and the array is filled with the filled ones in their
+            // order, so with AWBNR1 empty and AWBNR2 set, AWBNR2 is sent as the first Id.
             for (int i = 1; i < 11; i++)
             {
                 if (!string.IsNullOrEmpty(oDbImport.FieldGetStringTrim("AWBNR" + i.ToString())))
                     numOfAWB++;
             }
             CdmShipment_Shipment[] Shp = new CdmShipment_Shipment[numOfAWB];
+            int awbSlot = 0;
             for (int i = 0; i < numOfAWB; i++)
             {
+                do awbSlot++; while (string.IsNullOrEmpty(oDbImport.FieldGetStringTrim("AWBNR" + awbSlot.ToString())));
                 Shp[i] = new CdmShipment_Shipment();
-                Shp[i].Id = oDbImport.FieldGetStringTrim("AWBNR" + (i + 1).ToString());
+                Shp[i].Id = oDbImport.FieldGetStringTrim("AWBNR" + awbSlot.ToString());
                 CdmShipment_CustomsDocuments_ShipmentDocumentation[] shipmentDocs = new CdmShipment_CustomsDocuments_ShipmentDocumentation[1];
                 shipmentDocs[0] = new CdmShipment_CustomsDocuments_ShipmentDocumentation();
                 shipmentDocs[0].DocTyCd = "POD";
@@ -1386,15 +1387,18 @@ namespace DHLWebService
                 {
                     docTypeRef_DangerousGoods goods = new docTypeRef_DangerousGoods();
                     docTypeRef_Content[] contents = new docTypeRef_Content[goodsCount];
-                    for (int k = 1; k <= goodsCount; k++)
+                    int n = 0;
+                    for (int k = 1; k <= 3; k++)
                     {
+                        if (string.IsNullOrEmpty(oDbImport.FieldGetStringTrim("ContId" + k.ToString())))
+                            continue;
                         docTypeRef_Content content = new docTypeRef_Content();
                         content.ContentID = oDbImport.FieldGetStringTrim("ContId" + k.ToString());
                         // Dry-ice weight takes priority over the UN code. A content with neither
                         // keeps only its ContentID and has no Item.
                         if (oDbImport.FieldGetDecimal("ContDIW" + k.ToString()) > 0)
                         {
-                            content.Item = oDbImport.FieldGetDecimal("ContDIW" + k.ToString()).ToString();
+                            content.Item = oDbImport.FieldGetDecimal("ContDIW" + k.ToString()).ToString(CultureInfo.InvariantCulture);
                             content.ItemElementName = ItemChoiceType.DryIceTotalNetWeight;
                         }
                         else if (oDbImport.FieldGetBool("ContEQ" + k.ToString()) && !string.IsNullOrEmpty(oDbImport.FieldGetStringTrim("UnCode" + k.ToString())))
@@ -1402,7 +1406,8 @@ namespace DHLWebService
                             content.Item = oDbImport.FieldGetStringTrim("UnCode" + k.ToString());
                             content.ItemElementName = ItemChoiceType.UNCode;
                         }
-                        contents[k - 1] = content;
+                        contents[n] = content;
+                        n++;
                     }
                     goods.Content = contents;
                     request.DangerousGoods = goods;
@@ -1443,9 +1448,9 @@ namespace DHLWebService
                         ExportLineItemType it = new ExportLineItemType();
                         it.ItemNumber = linev.ToString();
                         it.CommodityCode = oDbImport.FieldGetStringTrim("ELCOMMCO" + linev.ToString());
-                        // decimal.ToString uses the current culture, so on a German system 2.5 is
-                        // sent as "2,5". The same applies to the dry-ice weight above.
-                        it.Quantity = oDbImport.FieldGetDecimal("ELQUANT" + linev.ToString()).ToString();
+                        // Written with the invariant culture, so 2.5 is sent as "2.5" on a German
+                        // system too, like the dry-ice weight above.
+                        it.Quantity = oDbImport.FieldGetDecimal("ELQUANT" + linev.ToString()).ToString(CultureInfo.InvariantCulture);
                         it.QuantityUnitOfMeasurement = QuantityUnitOfMeasurement.PCS;
                         it.ItemDescription = oDbImport.FieldGetStringTrim("ELDESC" + linev.ToString());
                         it.UnitPrice = oDbImport.FieldGetDecimal("ELPRICE" + linev.ToString());

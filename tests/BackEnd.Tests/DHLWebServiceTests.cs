@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using BackEnd.Tests.Helpers;
 using Xunit;
 
@@ -78,19 +80,7 @@ namespace BackEnd.Tests
             File.WriteAllText(folder + "ursprung.pdf", "%PDF-1.4 Ursprung");
             Dbf.Create(folder + "docs.dbf", new[] { "DOCFILE C 200", "DOCTYPE C 3", "DOCFORM C 4" },
                 new object[] { folder + "rechnung.pdf", "INV", "PDF" }, new object[] { folder + "ursprung.pdf", "COO", "PDF" });
-            var import = new object[]
-            {
-                "DOCSEND", true, "SITIMEST", "2024-05-06T10:00:00 GMT+01:00", "SICLOSETIM", "17:00", "SIREMARK", "", "SIPAYINFO", "DAP",
-                "SIDROPOFFT", "REQUEST_COURIER", "SISERVICET", "P", "SIACCOUNT", "123456789", "SICURRENCY", "CHF", "SIUNITOFM", "SI", "SISHIPID", "",
-                "SIBISHACC", "", "SILABLETYP", "PDF", "REQWAYBILL", true, "NUMWAYBILL", 2, "SILABLETMP", "", "SRREF", "Auftrag 4711", "SRREFTYP", "CU",
-                "IDDESCRIPT", "Ersatzteile", "IDCUSTVAL", 250m, "IDCONTENT", "NON_DOCUMENTS", "IDEXREF", "", "PICOPNAME", "", "CONTID1", "", "CONTID2", "", "CONTID3", "",
-                "SHCOPNAME", "Hans Muster", "SHCOCONAME", "Muster AG", "SHCOPHNUM", "+41 61 000 00 00", "SHADSLINE", "Aeschenvorstadt 1",
-                "SHADCITY", "Basel", "SHADPCODE", "4051", "SHADCCODE", "CH", "RECOPNAME", "Eva Beispiel", "RECOCNAME", "Beispiel GmbH", "RECOPNUM", "+49 69 000 00",
-                "READSLINE", "Zeil 5", "READCITY", "Frankfurt", "READPCODE", "60311", "READCCODE", "DE"
-            }.Concat(Blank("SHCOEMAIL", "SHADSNAME", "SHADSNUM", "SHADSLINE2", "SHADSLINE3", "SHADSOPC", "RECOEMAIL", "READSNAME", "READSNUM", "READSLINE2", "READSLINE3", "READSOPC"))
-                .Concat(new object[] { "RPNUMMER1", 1, "RPINSVAL1", 0m, "RPWEIGHT1", 2.5m, "RPLENGTH1", 30m, "RPWIDTH1", 20m, "RPHEIGHT1", 10m, "RPCUSTRF1", "", "RPNUMMER2", 0 })
-                .Concat(Slots(1, 6, "SISESERVT", "")).ToArray();
-            Import(folder, import);
+            Import(folder, ShipImport(true, "CONTID1", "", "CONTID2", "", "CONTID3", ""));
 
             var row = Assert.Single(Run(folder, "SHIPREQUEST", "dhl/ratebook", "FEHLERCODE", "FEHLERMESS", "PNUMMER1 N 3", "PTRACKNO1", "SIDNUMBER", "DCONFNUM", "FILENAME1", "docs"));
             Assert.Equal("0", row["FEHLERCODE"]);
@@ -103,6 +93,31 @@ namespace BackEnd.Tests
             Assert.Contains("Waybill: " + row["SIDNUMBER"], label);
             Assert.Contains("Paperless trade documents: 2", label);
             Assert.Contains("WAYBILL DOC 2/2", label);
+        }
+
+        [Fact]
+        public void ShipRequestSendetGefahrgutUndMengeMitPunkt()
+        {
+            var folder = ProgramRunner.NewFolder();
+            // Dry ice in the second content slot only, and an export line of one and a half pieces.
+            Import(folder, ShipImport(false, new object[] { "CONTID1", "", "CONTID2", "UN1845", "CONTID3", "", "CONTDIW1", 0m, "CONTDIW2", 2.5m, "CONTDIW3", 0m,
+                "CONTEQ1", false, "CONTEQ3", false, "UNCODE1", "", "UNCODE3", "", "EDFAKDATUM", new DateTime(2024, 5, 6), "EDFAKNR", "R-4711",
+                "ELCOMMCO1", "84713000", "ELQUANT1", 1.5m, "ELDESC1", "Notebook", "ELPRICE1", 250m, "ELNET1", 2m, "ELBRT1", 2.5m, "ELURLAND1", "CN", "ELTAX1", false }
+                .Concat(Slots(2, 99, "ELCOMMCO", "")).ToArray()));
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var row = Assert.Single(Run(folder, "SHIPREQUEST", "dhl/ratebook", "FEHLERCODE", "FEHLERMESS", "PNUMMER1 N 3", "PTRACKNO1", "SIDNUMBER", "DCONFNUM", "FILENAME1"));
+                Assert.Equal("0", row["FEHLERCODE"]);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+            var sent = File.ReadAllText(folder + "dhlShipSend.xml");
+            Assert.Contains("<Content><ContentID>UN1845</ContentID><DryIceTotalNetWeight>2.50</DryIceTotalNetWeight></Content></DangerousGoods>", sent);
+            Assert.Contains("<Quantity>1.50</Quantity>", sent);
         }
 
         [Fact]
@@ -139,6 +154,23 @@ namespace BackEnd.Tests
                 "RPNUMMER1", 1, "RPWEIGHT1", weight, "RPLENGTH1", 30m, "RPWIDTH1", 20m, "RPHEIGHT1", 10m, "RPWEIGHT2", 0m
             }.Concat(Blank("SHSTATEC", "SHSTREETL2", "SHSTREETL3", "SHSTREETNA", "SHSTREETNO", "RESTATEC", "RESTREETL2", "RESTREETL3", "RESTREETNA", "RESTREETNO"))
                 .Concat(Slots(1, 6, "SSERVICET", "")).ToArray();
+        }
+
+        /// <summary>The SHIPREQUEST import row (Basel to Frankfurt, one package of 2.5 kg) with the name-value pairs given.</summary>
+        private static object[] ShipImport(bool docsend, params object[] more)
+        {
+            return new object[]
+            {
+                "DOCSEND", docsend, "SITIMEST", "2024-05-06T10:00:00 GMT+01:00", "SICLOSETIM", "17:00", "SIREMARK", "", "SIPAYINFO", "DAP",
+                "SIDROPOFFT", "REQUEST_COURIER", "SISERVICET", "P", "SIACCOUNT", "123456789", "SICURRENCY", "CHF", "SIUNITOFM", "SI", "SISHIPID", "",
+                "SIBISHACC", "", "SILABLETYP", "PDF", "REQWAYBILL", true, "NUMWAYBILL", 2, "SILABLETMP", "", "SRREF", "Auftrag 4711", "SRREFTYP", "CU",
+                "IDDESCRIPT", "Ersatzteile", "IDCUSTVAL", 250m, "IDCONTENT", "NON_DOCUMENTS", "IDEXREF", "", "PICOPNAME", "",
+                "SHCOPNAME", "Hans Muster", "SHCOCONAME", "Muster AG", "SHCOPHNUM", "+41 61 000 00 00", "SHADSLINE", "Aeschenvorstadt 1",
+                "SHADCITY", "Basel", "SHADPCODE", "4051", "SHADCCODE", "CH", "RECOPNAME", "Eva Beispiel", "RECOCNAME", "Beispiel GmbH", "RECOPNUM", "+49 69 000 00",
+                "READSLINE", "Zeil 5", "READCITY", "Frankfurt", "READPCODE", "60311", "READCCODE", "DE"
+            }.Concat(Blank("SHCOEMAIL", "SHADSNAME", "SHADSNUM", "SHADSLINE2", "SHADSLINE3", "SHADSOPC", "RECOEMAIL", "READSNAME", "READSNUM", "READSLINE2", "READSLINE3", "READSOPC"))
+                .Concat(new object[] { "RPNUMMER1", 1, "RPINSVAL1", 0m, "RPWEIGHT1", 2.5m, "RPLENGTH1", 30m, "RPWIDTH1", 20m, "RPHEIGHT1", 10m, "RPCUSTRF1", "", "RPNUMMER2", 0 })
+                .Concat(Slots(1, 6, "SISESERVT", "")).Concat(more).ToArray();
         }
 
         private static IEnumerable<object> Blank(params string[] names)
