@@ -18,9 +18,8 @@ namespace TaresClient
             TypeOfTraffic = "export";
             LangIso = "de";
             IsoCountryCode = "de";
-            // Stored with dots, but TaresStart parses DateInput as ddMMyyyy, so this default fails
-            // that parse and ends the run with the date dialog.
-            DateInput = DateTime.Now.ToString("dd.MM.yyyy");
+            // Stored as ddMMyyyy without dots, the form TaresStart parses DateInput in.
+            DateInput = DateTime.Now.ToString("ddMMyyyy");
             TarifNumber = "";
             PathToFileOutput = AppDomain.CurrentDomain.BaseDirectory;
         }

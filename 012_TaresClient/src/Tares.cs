@@ -203,9 +203,10 @@ namespace TaresClient
 
                 itemNumberField.SendKeys(newInput.TarifNumber);
 
-                // Enter submits the form; the body wait below holds off reading the URL until a
-                // page body is displayed.
+                // Enter submits the form; the URL is read only once the form's field has gone
+                // with the old page and the new page's body is displayed.
                 itemNumberField.SendKeys(OpenQA.Selenium.Keys.Enter);
+                wait.Until(d => { try { return !itemNumberField.Displayed; } catch (StaleElementReferenceException) { return true; } });
                 #endregion
 
                 //checking resulting site
