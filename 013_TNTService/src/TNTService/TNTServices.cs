@@ -193,8 +193,9 @@ namespace TNTService
 
             if (!isRuntimeError)
             {
-                // The stylesheets are loaded from the result file's directory.
-                string path = Path.GetDirectoryName(xmlResultFile);
+                // The stylesheets are loaded from the result file's directory, also when only a file
+                // name is given.
+                string path = Path.GetDirectoryName(Path.GetFullPath(xmlResultFile));
 
                 xNL = xmlD.GetElementsByTagName("CONNOTE");
                 // The first CONNOTE element's first child must read exactly "CREATED". An empty
@@ -522,7 +523,7 @@ namespace TNTService
                 {
                     string fileName = Path.GetFileNameWithoutExtension(xmlResultFile);
 
-                    string file = Path.GetDirectoryName(xmlResultFile) + "//" + fileName + "Error.txt";
+                    string file = Path.GetDirectoryName(Path.GetFullPath(xmlResultFile)) + "//" + fileName + "Error.txt";
                     using (StreamWriter sw = File.CreateText(file))
                     {
                         sw.Write(error);
