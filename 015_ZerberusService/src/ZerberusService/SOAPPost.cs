@@ -129,36 +129,31 @@ namespace ZerberusService
                     webRequest.ContentLength = data.Length;
 
                     Stream stream = webRequest.GetRequestStream();
-                    using (stream)
-                    {
-                        stream.Write(data, 0, data.Length);
-                        stream.Close();
-                    }
+                    stream.Write(data, 0, data.Length);
+                    stream.Close();
 
                     // A non-success HTTP status throws WebException here, so only successful
-                    // replies reach the output file. The response, and with it its stream, is closed
-                    // even when reading it or writing the output file fails.
-                    using (WebResponse webResponse = webRequest.GetResponse())
+                    // replies reach the output file.
+                    WebResponse webResponse = webRequest.GetResponse();
+
+                    stream = webResponse.GetResponseStream();
+
+                    if (stream != null)
                     {
-                        stream = webResponse.GetResponseStream();
+                    StreamReader sr = new StreamReader(stream);
+                    String responseXmlString = sr.ReadToEnd();
 
-                        if (stream != null)
-                        {
-                        StreamReader sr = new StreamReader(stream);
-                        String responseXmlString = sr.ReadToEnd();
-
-                        // File.CreateText overwrites an existing output file and writes it as UTF-8.
-                        using (StreamWriter outfile = File.CreateText(pfad + outputFileName))
-                        {
-                                outfile.Write(responseXmlString);
-                                outfile.Close();
-                        }
-
-                            sr.Close();
-                            stream.Close();
-                        }
-                        webResponse.Close();
+                    // File.CreateText overwrites an existing output file and writes it as UTF-8.
+                    using (StreamWriter outfile = File.CreateText(pfad + outputFileName))
+                    {
+                            outfile.Write(responseXmlString);
+                            outfile.Close();
                     }
+
+                        sr.Close();
+                        stream.Close();
+                    }
+                    webResponse.Close();
                 }
             }
             catch (WebException e)
